@@ -57,7 +57,7 @@ public class CharaSet_Man_02 : MonoBehaviour
                 case "f_odoroku2":
                 {
                     eye_parts.Change("tony_eye_hiku");
-                    mouth_parts.Change("tony_mouth_nomal");
+                    mouth_parts.Change("tony_mouth_normal");
                     emo_parts[0].SetActive(true);
                     emo_parts[3].SetActive(true);
                     break;

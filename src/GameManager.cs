@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityExtension;
 using UnityEngine.SceneManagement;
 using AdExtension;
 using System.Linq;

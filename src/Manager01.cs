@@ -18,6 +18,7 @@ public class Manager01 : GameManager
 	
 	private int bag_flg;
 	private int ticket_flg;
+	private int loc_no;
 		
 	public GameObject[] st01_perforator;
 	public GameObject st01_ticket;

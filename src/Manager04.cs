@@ -710,7 +710,7 @@ public class Manager04 : GameManager
                     break;
                 }
             // あやかし
-            case "あゃかし":
+            case "あやかし":
                 {
                     EventMode(false);
                     st04_keyboard_obj_01.SetActive(false);
@@ -787,7 +787,7 @@ public class Manager04 : GameManager
                     break;
                 }
             // ゆめきち
-            case "ゅめきち":
+            case "ゆめきち":
                 {
                     EventMode(false);
                     st04_keyboard_obj_01.SetActive(false);
@@ -798,7 +798,7 @@ public class Manager04 : GameManager
                     break;
                 }
             // かこのたい
-            case "かこゃたい":
+            case "かこのたい":
                 {
                     EventMode(false);
                     st04_keyboard_obj_01.SetActive(false);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Stores;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 

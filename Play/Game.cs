@@ -1,0 +1,438 @@
+// The start's host API: boot (what the absent boot scene did), scene builders, the player's
+// commands (tap, press, wait, pause, resume) and the print of what the player now sees and hears.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    public static class Game
+    {
+        /// <summary>The builder of the scene built last (its manager, UI, taps, views); set before SceneBuilt is raised.</summary>
+        public static SceneBuilder Built { get; private set; }
+
+        static readonly Assembly GameAsm = typeof(GameManager).Assembly;
+        static int outputSeen, urlsSeen, playedSeen;
+        static Dictionary<string, string> prefsSeen = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Resets the engine (PlayerPrefs from prefsFile, null = in memory), registers every scene's builder,
+        /// makes the persistent AdManager and AdInterstitial and pulls the settings from the server data
+        /// (LoadXmlUtility.ILoad on a persistent host). Load a scene next.
+        /// </summary>
+        public static void Boot(string prefsFile)
+        {
+            EngineHost.Reset(prefsFile);
+            AudioController.ResetState();
+            foreach (var spec in Scenes.All.Values)
+            {
+                var s = spec;
+                EngineHost.RegisterScene(s.Name, () => { Built = new SceneBuilder(s); Built.Build(); });
+            }
+            Keep(new GameObject("AdManager")).AddComponent<AdManager>();
+            Keep(new GameObject("AdInterstitial")).AddComponent<AdInterstitial>();
+            var host = Keep(new GameObject("Boot")).AddComponent<BootHost>();
+            bool done = false;
+            host.StartCoroutine(Settings(() => done = true));
+            for (int i = 0; i < 60 * 15 && !done; i++)
+                EngineHost.Frame();
+            Seen();
+        }
+
+        static GameObject Keep(GameObject go) { Object.DontDestroyOnLoad(go); return go; }
+
+        static IEnumerator Settings(Action done)
+        {
+            yield return LoadXmlUtility.ILoad();
+            done();
+        }
+
+        /// <summary>Loads a scene through its builder and lets it start (its fades and opening text).</summary>
+        public static void Load(string scene)
+        {
+            EngineHost.LoadScene(scene);
+            Settle(7f);
+        }
+
+        /// <summary>Taps the scene object of that name (GameManager.Update hit-tests it); false when there is none to tap.</summary>
+        public static bool Tap(string name)
+        {
+            bool hit = EngineHost.TapObject(name);
+            Settle(0.5f);
+            return hit;
+        }
+
+        /// <summary>
+        /// Presses the button wired to a public handler: BtnManager's, the scene manager's, or another
+        /// component's in the scene (active ones first). The argument is converted to the parameter's type;
+        /// a GameObject parameter takes an object's name, or a number: the item slot (BtnItemSelect) or the
+        /// object named handler-without-"Btn"... ending in that number (e.g. BtnStage 3 = "BtnStage03").
+        /// Returns false when no such handler is in the scene.
+        /// </summary>
+        public static bool Press(string handler, string arg = null)
+        {
+            string hidden = Hidden(handler, arg);
+            if (hidden != null)
+            {
+                LastError = hidden;
+                Settle(0f);
+                return false;
+            }
+            LastError = "no button wired to " + handler + " here";
+            foreach (var c in Candidates(handler))
+            {
+                var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(x => x.Name == handler && x.DeclaringType.Assembly == GameAsm)
+                    .OrderBy(x => Math.Abs(x.GetParameters().Length - (arg == null ? 0 : 1))).FirstOrDefault();
+                if (m == null) continue;
+                var ps = m.GetParameters();
+                var args = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                    args[i] = i == 0 && arg != null ? Convert(arg, ps[i].ParameterType, handler)
+                        : ps[i].HasDefaultValue ? ps[i].DefaultValue : Default(ps[i].ParameterType);
+                LastError = null;
+                try
+                {
+                    var result = m.Invoke(c, args);
+                    if (result is IEnumerator e && c is MonoBehaviour mb)
+                        mb.StartCoroutine(e);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    // As in Unity, an exception in a button's handler is logged and the game goes on.
+                    Debug.LogException(ex.InnerException ?? ex);
+                }
+                Settle(0.5f);
+                return true;
+            }
+            Settle(0f);
+            return false;
+        }
+
+        /// <summary>Lets game time pass.</summary>
+        public static void Wait(float seconds)
+        {
+            EngineHost.Advance(seconds);
+        }
+
+        /// <summary>The app leaves (true) or returns (false).</summary>
+        public static void Pause(bool pause)
+        {
+            if (pause) EngineHost.Pause(); else EngineHost.Resume();
+            Settle(0.5f);
+        }
+
+        /// <summary>Runs one command line; returns false for quit.</summary>
+        public static bool Run(string line, out string error)
+        {
+            error = null;
+            string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) return true;
+            string rest = w.Length > 1 ? w[1].Trim() : null;
+            switch (w[0])
+            {
+                case "tap":
+                    if (rest == null) error = "usage: tap NAME";
+                    else if (!Tap(rest)) error = "nothing named " + rest + " to tap here";
+                    break;
+                case "press":
+                    if (rest == null) { error = "usage: press HANDLER [ARG]"; break; }
+                    var p = rest.Split(new[] { ' ' }, 2);
+                    if (!Press(p[0], p.Length > 1 ? p[1] : null)) error = LastError;
+                    break;
+                case "wait":
+                    if (rest != null && float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float s) && s >= 0)
+                        Wait(s);
+                    else error = "usage: wait SECONDS";
+                    break;
+                case "pause": Pause(true); break;
+                case "resume": Pause(false); break;
+                case "quit": return false;
+                default: error = "commands: tap NAME, press HANDLER [ARG], wait SECONDS, pause, resume, quit"; break;
+            }
+            return true;
+        }
+
+        #region press helpers
+
+        /// <summary>Why the last Press did nothing (the button is not shown, or no such handler), else null.</summary>
+        public static string LastError { get; private set; }
+
+        /// <summary>
+        /// The toolbar's buttons and the item slots can be pressed only while the player sees them
+        /// (a slot: holding an item, not blocked); returns why not, or null.
+        /// </summary>
+        static string Hidden(string handler, string arg)
+        {
+            var gm = GameManager.Instance;
+            if (gm == null || gm.ui == null || gm.ui.tool == null) return null;
+            var tool = gm.ui.tool;
+            GameObject button = null;
+            switch (handler)
+            {
+                case "BtnTap": button = tool.action.btn_tap; break;
+                case "BtnBack": button = tool.action.btn_back; break;
+                case "BtnClose": button = tool.action.btn_close; break;
+                case "BtnSkip": button = tool.action.btn_skip; break;
+                case "BtnMoveLeft": button = tool.move.btn_left; break;
+                case "BtnMoveRight": button = tool.move.btn_right; break;
+                case "BtnMoveCenter": button = tool.move.btn_center; break;
+                case "BtnMenuShow": button = tool.top.menu; break;
+                case "BtnHintMenuShow": button = tool.top.hint; break;
+                case "BtnItemSelect":
+                    if (gm.item?.item_box == null || !int.TryParse(arg, out int n) || n < 0 || n >= gm.item.item_box.Count) return null;
+                    var box = gm.item.item_box[n];
+                    if (!box.GetComponent<Collider2D>().enabled) return "item slot " + n + " is empty";
+                    if (box.transform.Find("SelectBlock").gameObject.activeSelf) return "item slot " + n + " is blocked";
+                    return null;
+                default: return null;
+            }
+            return button != null && !button.activeInHierarchy ? "the " + handler + " button is not shown" : null;
+        }
+
+        static IEnumerable<MonoBehaviour> Candidates(string handler)
+        {
+            var gm = GameManager.Instance;
+            var types = GameAsm.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t)
+                && t.GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == handler)).ToList();
+            var all = EngineHost.AllObjects.Where(o => o != null)
+                .SelectMany(o => types.Select(t => o.GetComponent(t) as MonoBehaviour)).Where(c => c != null).ToList();
+            var first = new List<MonoBehaviour>();
+            if (gm != null && gm.btn != null) first.Add(gm.btn);
+            if (gm != null) first.Add(gm);
+            return first.Concat(all.Where(c => c.gameObject.activeInHierarchy && c.enabled))
+                .Concat(all.Where(c => !c.gameObject.activeInHierarchy || !c.enabled)).Distinct();
+        }
+
+        static object Convert(string arg, Type t, string handler)
+        {
+            if (t == typeof(string)) return arg;
+            if (t == typeof(int)) return int.Parse(arg, CultureInfo.InvariantCulture);
+            if (t == typeof(float)) return float.Parse(arg, CultureInfo.InvariantCulture);
+            if (t == typeof(bool)) return bool.Parse(arg);
+            if (t.IsEnum) return Enum.Parse(t, arg);
+            if (t == typeof(GameObject))
+            {
+                var byName = EngineHost.Find(arg);
+                if (byName != null) return byName;
+                if (int.TryParse(arg, out int n))
+                {
+                    var gm = GameManager.Instance;
+                    if (handler == "BtnItemSelect" && gm != null && n >= 0 && n < gm.item.item_box.Count)
+                        return gm.item.item_box[n];
+                    return EngineHost.AllObjects.FirstOrDefault(o => o != null && o.name.StartsWith(handler)
+                        && int.TryParse(new string(o.name.Where(char.IsDigit).ToArray()), out int d) && d == n);
+                }
+                return null;
+            }
+            return Default(t);
+        }
+
+        static object Default(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
+
+        #endregion
+
+        #region settle and describe
+
+        /// <summary>
+        /// Runs frames for at least minSeconds, then on until what the player sees stops changing and no
+        /// fade plays (at most 15 s); a scene that loads meanwhile gets 7 s to start.
+        /// </summary>
+        static void Settle(float minSeconds)
+        {
+            string scene = SceneManager.GetActiveScene().name;
+            EngineHost.Advance(minSeconds);
+            string last = null;
+            for (int i = 0; i < 40; i++)
+            {
+                if (SceneManager.GetActiveScene().name != scene)
+                {
+                    scene = SceneManager.GetActiveScene().name;
+                    EngineHost.Advance(7f);
+                    last = null;
+                    continue;
+                }
+                string now = Snapshot();
+                if (now == last && !Fading()) break;
+                last = now;
+                EngineHost.Advance(0.5f);
+            }
+        }
+
+        static bool Fading()
+        {
+            var gm = GameManager.Instance;
+            if (gm == null || gm.ui == null) return false;
+            var ui = gm.ui;
+            return new[] { ui.top_fade?.tween, ui.mid_fade?.tween, ui.tool?.top.obj?.GetComponent<TweenAlpha>(),
+                ui.tool?.bottom.obj?.GetComponent<TweenAlpha>() }.Any(t => t != null && t.enabled && t.gameObject.activeInHierarchy);
+        }
+
+        static string Snapshot()
+        {
+            return Describe(false);
+        }
+
+        /// <summary>What a player now sees and hears (and what changed since the last call: sounds, URLs, saved data).</summary>
+        public static string Describe()
+        {
+            return Describe(true);
+        }
+
+        static string Describe(bool consume)
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+            var gm = GameManager.Instance;
+            if (gm != null && gm.ui != null)
+            {
+                var ui = gm.ui;
+                var tool = ui.tool;
+                if (Alpha(ui.top_fade) > 0.5f) sb.AppendLine("screen: covered (fade)");
+                else if (Alpha(ui.mid_fade) > 0.5f) sb.AppendLine("screen: dimmed (fade)");
+                if (Shown(tool.top.location_frame) && Shown(tool.top.obj))
+                    sb.AppendLine("location: " + tool.top.location_label.text);
+                if (gm.up_screen != null && !string.IsNullOrEmpty(gm.up_screen.now_up))
+                    sb.AppendLine("view: " + gm.up_screen.now_up);
+                if (Shown(tool.bottom.text_frame) && ui.text?.text_labels != null)
+                {
+                    string who = string.Join(", ", ui.chara.setting.Where(c => Shown(c.chara_obj)).Select(c => c.name));
+                    sb.AppendLine("text: \"" + ui.text.text_labels.text.Replace("\n", "\\n") + "\"" + (who != "" ? " (" + who + ")" : ""));
+                }
+                var buttons = new List<string>();
+                if (Shown(tool.top.menu)) buttons.Add("menu");
+                if (Shown(tool.top.hint)) buttons.Add("hint");
+                foreach (var (go, n) in new[] { (tool.move.btn_left, "left"), (tool.move.btn_right, "right"), (tool.move.btn_center, "center"),
+                    (tool.action.btn_tap, "tap"), (tool.action.btn_back, "back"), (tool.action.btn_close, "close"), (tool.action.btn_skip, "skip") })
+                    if (Shown(go)) buttons.Add(n);
+                if (buttons.Count > 0) sb.AppendLine("buttons: " + string.Join(" ", buttons));
+                if (gm.item != null && gm.item.box_state != null)
+                {
+                    var held = gm.item.box_state.Select((s, i) => (s, i)).Where(x => gm.item.item_sprite[x.i].enabled)
+                        .Select(x => x.i + ":" + gm.item.item_sprite[x.i].spriteName).ToList();
+                    if (held.Count > 0 || !string.IsNullOrEmpty(gm.item.item_state))
+                        sb.AppendLine("items: " + (held.Count > 0 ? string.Join(" ", held) : "none")
+                            + (string.IsNullOrEmpty(gm.item.item_state) ? "" : " | selected: " + gm.item.item_state));
+                }
+                var windows = Windows(gm);
+                if (windows.Count > 0) sb.AppendLine("windows: " + string.Join("; ", windows));
+            }
+            if (AudioController.Music != null || AudioController.Paused)
+                sb.AppendLine("music: " + (AudioController.Music ?? "none") + (AudioController.Paused ? " (audio paused)" : ""));
+            var ads = new List<string>();
+            if (AdManager.Instance != null) ads.AddRange(AdManager.Instance.Showing);
+            if (AdInterstitial.Instance != null && AdInterstitial.Instance.InterstitialCount > 0)
+                ads.Add("interstitials shown: " + AdInterstitial.Instance.InterstitialCount);
+            if (ads.Count > 0) sb.AppendLine("ads: " + string.Join(", ", ads));
+            if (consume)
+            {
+                var played = AudioController.Played.Skip(playedSeen).ToList();
+                if (played.Count > 0) sb.AppendLine("heard: " + string.Join(", ", played));
+                var urls = EngineHost.OpenedUrls.Skip(urlsSeen).ToList();
+                if (urls.Count > 0) sb.AppendLine("opened: " + string.Join(", ", urls));
+                var prefs = Prefs();
+                var changed = prefs.Where(kv => !prefsSeen.TryGetValue(kv.Key, out string old) || old != kv.Value)
+                    .Select(kv => kv.Key + "=" + kv.Value)
+                    .Concat(prefsSeen.Keys.Where(k => !prefs.ContainsKey(k)).Select(k => k + " deleted")).ToList();
+                if (changed.Count > 0) sb.AppendLine("saved: " + string.Join(", ", changed));
+                Seen();
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>Marks everything printed so far as seen.</summary>
+        static void Seen()
+        {
+            outputSeen = EngineHost.Output.Count;
+            urlsSeen = EngineHost.OpenedUrls.Count;
+            playedSeen = AudioController.Played.Count;
+            prefsSeen = Prefs();
+        }
+
+        static List<string> Windows(GameManager gm)
+        {
+            var ui = gm.ui;
+            var w = new List<string>();
+            if (Shown(ui.menu.obj)) w.Add("menu");
+            if (Shown(ui.hint.obj))
+            {
+                int tab = Array.FindIndex(ui.hint.hint_tab, t => t.activeSelf);
+                string s = "hint tab " + tab;
+                if (Shown(ui.hint.movie_window)) s += ": locked, offers a video";
+                else if (tab >= 0 && Shown(ui.hint.hint_view[tab])) s += ": \"" + ui.hint.hint_label[tab].text.Replace("\n", "\\n") + "\"";
+                w.Add(s);
+            }
+            if (Shown(ui.joint.obj)) w.Add("share");
+            if (Shown(ui.clear.obj)) w.Add("stage clear" + (ui.clear.btn_clear.GetComponent<Collider2D>().enabled ? " (clear button)" : ""));
+            if (Shown(ui.iap.obj))
+            {
+                string s = "purchase";
+                if (Shown(ui.iap.window_thanks)) s += ": thanks";
+                string[] errors = { "purchase failed", "receipt error", "nothing to restore" };
+                if (Shown(ui.iap.window_error))
+                    s += ": error" + string.Concat(ui.iap.error_texts.Select((e, i) => Shown(e) ? " (" + errors[i] + ")" : ""));
+                w.Add(s);
+            }
+            foreach (var go in EngineHost.AllObjects.Where(Shown))
+            {
+                var kb = go.GetComponent<Gimmic_Keyboard>();
+                if (kb != null) w.Add("keyboard \"" + kb.input_label.text + "\"");
+                var kana = go.GetComponent<St04_SoftKeyboard>();
+                if (kana != null) w.Add("kana keyboard \"" + kana.input_label.text + "\"");
+            }
+            if (Scenes.All.TryGetValue(SceneManager.GetActiveScene().name, out var spec))
+                foreach (string f in spec.Windows)
+                    if (Shown(SceneBuilder.Get(gm, f) as GameObject)) w.Add(f);
+            if (gm is SelectManager sel)
+            {
+                w.Add("stages: " + string.Join(" ", sel.btn_stages.Where(Shown).Select(b => b.name.Replace("BtnStage", ""))));
+                var badges = sel.btn_clear.Where(Shown).Select(b => b.name.Replace("ClearBadge", "")).ToList();
+                if (badges.Count > 0) w.Add("cleared: " + string.Join(" ", badges));
+            }
+            return w;
+        }
+
+        static bool Shown(GameObject go) { return go != null && go.activeInHierarchy; }
+
+        static float Alpha(UI_Fade f)
+        {
+            if (f == null || !f.gameObject.activeInHierarchy) return 0f;
+            var w = f.GetComponent<UIWidget>();
+            return w == null ? 0f : w.alpha;
+        }
+
+        /// <summary>The saved values of the keys the game uses (PlayerPrefs has no key list).</summary>
+        static Dictionary<string, string> Prefs()
+        {
+            var keys = new List<string> { "Purchase", "use_terminal", "clear_mode", "ReviewFin", "LastStage", "ending", "CheckEnding",
+                "ending_flg", "stselect_showrate", "actadrate", "actadpackage", "fade_min", "fade_max" };
+            for (int i = -1; i <= 9; i++) { keys.Add("Hint" + i); keys.Add("ClearStage" + i); }
+            var d = new Dictionary<string, string>();
+            foreach (string k in keys)
+            {
+                if (!PlayerPrefs.HasKey(k)) continue;
+                string s = PlayerPrefs.GetString(k, null);
+                if (s == null)
+                {
+                    int i = PlayerPrefs.GetInt(k, int.MinValue);
+                    s = i != int.MinValue ? i.ToString(CultureInfo.InvariantCulture)
+                        : PlayerPrefs.GetFloat(k).ToString(CultureInfo.InvariantCulture);
+                }
+                d[k] = s;
+            }
+            return d;
+        }
+
+        #endregion
+    }
+
+    /// <summary>The persistent object the settings download runs on (the boot scene's own script).</summary>
+    public sealed class BootHost : MonoBehaviour { }
+}

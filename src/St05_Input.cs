@@ -1,0 +1,6 @@
+/// <summary>
+/// ステージ05のテンキー入力
+/// </summary>
+public class St05_Input : TenKeyInputBase
+{
+}
