@@ -19,7 +19,7 @@ namespace Play
         public static SceneBuilder Built { get; private set; }
 
         static readonly Assembly GameAsm = typeof(GameManager).Assembly;
-        static int outputSeen, urlsSeen, playedSeen;
+        static int urlsSeen, playedSeen;
         static Dictionary<string, string> prefsSeen = new Dictionary<string, string>();
 
         /// <summary>
@@ -71,10 +71,12 @@ namespace Play
 
         /// <summary>
         /// Presses the button wired to a public handler: BtnManager's, the scene manager's, or another
-        /// component's in the scene (active ones first). The argument is converted to the parameter's type;
-        /// a GameObject parameter takes an object's name, or a number: the item slot (BtnItemSelect) or the
-        /// object named handler-without-"Btn"... ending in that number (e.g. BtnStage 3 = "BtnStage03").
-        /// Returns false when no such handler is in the scene.
+        /// active component's in the scene (a keyboard's TextInput, a lock's TenkeyInput, Review's PreReview).
+        /// The argument is converted to the parameter's type; a GameObject parameter takes an object's name,
+        /// or a number: the item slot (BtnItemSelect) or the object whose name starts with the handler's
+        /// name and whose digits are that number (BtnStage 3 = "BtnStage03"). The toolbar's buttons, the
+        /// item slots and the windows' buttons press only while shown. Returns false (LastError says why)
+        /// when nothing was pressed.
         /// </summary>
         public static bool Press(string handler, string arg = null)
         {
@@ -95,8 +97,22 @@ namespace Play
                 var ps = m.GetParameters();
                 var args = new object[ps.Length];
                 for (int i = 0; i < ps.Length; i++)
-                    args[i] = i == 0 && arg != null ? Convert(arg, ps[i].ParameterType, handler)
-                        : ps[i].HasDefaultValue ? ps[i].DefaultValue : Default(ps[i].ParameterType);
+                    args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : Default(ps[i].ParameterType);
+                if (arg != null && ps.Length > 0)
+                {
+                    try { args[0] = Convert(arg, ps[0].ParameterType, handler); }
+                    catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+                    {
+                        LastError = handler + " takes " + ps[0].ParameterType.Name + ", not \"" + arg + "\"";
+                        break;
+                    }
+                    if (ps[0].ParameterType == typeof(GameObject) && !Shown(args[0] as GameObject))
+                    {
+                        // The object is the pressed button itself (BtnStage's stage button, an item slot).
+                        LastError = args[0] == null ? "no object \"" + arg + "\" for " + handler : ((GameObject)args[0]).name + " is not shown";
+                        break;
+                    }
+                }
                 LastError = null;
                 try
                 {
@@ -192,9 +208,22 @@ namespace Play
                     if (!box.GetComponent<Collider2D>().enabled) return "item slot " + n + " is empty";
                     if (box.transform.Find("SelectBlock").gameObject.activeSelf) return "item slot " + n + " is blocked";
                     return null;
+                case "BtnClear":
+                    return Shown(gm.ui.clear.obj) && gm.ui.clear.btn_clear.GetComponent<Collider2D>().enabled ? null
+                        : "the clear button is not shown";
+                case "BtnMenuClose": return Shown(gm.ui.menu.obj) ? null : "the menu is not open";
+                case "BtnHintMenuClose": case "BtnHint": case "BtnHint2": case "BtnAnswer":
+                    return Shown(gm.ui.hint.obj) ? null : "the hint window is not open";
+                case "BtnHintYes": case "BtnHintNo":
+                    return Shown(gm.ui.hint.movie_window) ? null : "the hint window offers no video";
+                case "BtnIAPClose": case "BtnPurchaseRetry": case "BtnTitleIAPClose":
+                    return Shown(gm.ui.iap.obj) ? null : "the purchase window is not open";
+                case "BtnPurchase": case "BtnRestore":
+                    return Shown(gm.ui.menu.obj) || Shown(gm.ui.hint.obj) || Shown(gm.ui.joint.obj) ? null
+                        : "no window with a purchase button is open";
                 default: return null;
             }
-            return button != null && !button.activeInHierarchy ? "the " + handler + " button is not shown" : null;
+            return button != null && !Shown(button) ? "the " + handler + " button is not shown" : null;
         }
 
         static IEnumerable<MonoBehaviour> Candidates(string handler)
@@ -207,8 +236,8 @@ namespace Play
             var first = new List<MonoBehaviour>();
             if (gm != null && gm.btn != null) first.Add(gm.btn);
             if (gm != null) first.Add(gm);
-            return first.Concat(all.Where(c => c.gameObject.activeInHierarchy && c.enabled))
-                .Concat(all.Where(c => !c.gameObject.activeInHierarchy || !c.enabled)).Distinct();
+            // A button on a hidden object cannot be pressed: other components count only while active.
+            return first.Concat(all.Where(c => c.gameObject.activeInHierarchy && c.enabled)).Distinct();
         }
 
         static object Convert(string arg, Type t, string handler)
@@ -243,14 +272,14 @@ namespace Play
 
         /// <summary>
         /// Runs frames for at least minSeconds, then on until what the player sees stops changing and no
-        /// fade plays (at most 15 s); a scene that loads meanwhile gets 7 s to start.
+        /// fade or stage event plays (at most 30 s); a scene that loads meanwhile gets 7 s to start.
         /// </summary>
         static void Settle(float minSeconds)
         {
             string scene = SceneManager.GetActiveScene().name;
             EngineHost.Advance(minSeconds);
             string last = null;
-            for (int i = 0; i < 40; i++)
+            for (int i = 0; i < 60; i++)
             {
                 if (SceneManager.GetActiveScene().name != scene)
                 {
@@ -266,13 +295,36 @@ namespace Play
             }
         }
 
+        /// <summary>True while a UI tween plays (fades, the clear and share panels' animations) or a stage event runs.</summary>
         static bool Fading()
         {
             var gm = GameManager.Instance;
             if (gm == null || gm.ui == null) return false;
             var ui = gm.ui;
-            return new[] { ui.top_fade?.tween, ui.mid_fade?.tween, ui.tool?.top.obj?.GetComponent<TweenAlpha>(),
-                ui.tool?.bottom.obj?.GetComponent<TweenAlpha>() }.Any(t => t != null && t.enabled && t.gameObject.activeInHierarchy);
+            // A stage event (EventMode, a move's fade) hides both toolbars until it ends; an open window
+            // (clear, share, the ending choice) is where the player acts next.
+            if (gm.stage_num > 0 && ui.tool != null && !ui.tool.top.obj.activeInHierarchy && !ui.tool.bottom.obj.activeInHierarchy
+                && !Shown(ui.clear.obj) && !Shown(ui.joint.obj) && !Shown(ui.menu.obj) && !Shown(ui.hint.obj) && !Shown(ui.iap.obj)
+                && !(Scenes.All.TryGetValue(SceneManager.GetActiveScene().name, out var spec)
+                    && spec.Windows.Any(f => Shown(SceneBuilder.Get(gm, f) as GameObject)))
+                && !EngineHost.AllObjects.Any(o => Shown(o) && (o.GetComponent<Gimmic_Keyboard>() != null || o.GetComponent<St04_SoftKeyboard>() != null)))
+                return true;
+            var root = ui.transform;
+            foreach (var go in EngineHost.AllObjects)
+            {
+                if (go == null || !go.activeInHierarchy) continue;
+                var a = go.GetComponent<TweenAlpha>();
+                var p = go.GetComponent<TweenPosition>();
+                if (((a != null && a.enabled) || (p != null && p.enabled)) && Under(go.transform, root)) return true;
+            }
+            return false;
+        }
+
+        static bool Under(Transform t, Transform root)
+        {
+            for (; t != null; t = t.parent)
+                if (t == root) return true;
+            return false;
         }
 
         static string Snapshot()
@@ -297,7 +349,7 @@ namespace Play
                 var tool = ui.tool;
                 if (Alpha(ui.top_fade) > 0.5f) sb.AppendLine("screen: covered (fade)");
                 else if (Alpha(ui.mid_fade) > 0.5f) sb.AppendLine("screen: dimmed (fade)");
-                if (Shown(tool.top.location_frame) && Shown(tool.top.obj))
+                if (Shown(tool.top.location_frame))
                     sb.AppendLine("location: " + tool.top.location_label.text);
                 if (gm.up_screen != null && !string.IsNullOrEmpty(gm.up_screen.now_up))
                     sb.AppendLine("view: " + gm.up_screen.now_up);
@@ -350,7 +402,6 @@ namespace Play
         /// <summary>Marks everything printed so far as seen.</summary>
         static void Seen()
         {
-            outputSeen = EngineHost.Output.Count;
             urlsSeen = EngineHost.OpenedUrls.Count;
             playedSeen = AudioController.Played.Count;
             prefsSeen = Prefs();
@@ -383,7 +434,7 @@ namespace Play
             foreach (var go in EngineHost.AllObjects.Where(Shown))
             {
                 var kb = go.GetComponent<Gimmic_Keyboard>();
-                if (kb != null) w.Add("keyboard \"" + kb.input_label.text + "\"");
+                if (kb != null) w.Add("keyboard \"" + SceneBuilder.Get(kb, "input_text") + "\"");
                 var kana = go.GetComponent<St04_SoftKeyboard>();
                 if (kana != null) w.Add("kana keyboard \"" + kana.input_label.text + "\"");
             }
@@ -399,7 +450,19 @@ namespace Play
             return w;
         }
 
-        static bool Shown(GameObject go) { return go != null && go.activeInHierarchy; }
+        /// <summary>Active, and not inside a toolbar faded to nothing.</summary>
+        static bool Shown(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            var tool = GameManager.Instance?.ui?.tool;
+            if (tool == null) return true;
+            foreach (var bar in new[] { tool.top.obj, tool.bottom.obj })
+            {
+                var w = bar.GetComponent<UIWidget>();
+                if (w != null && w.alpha < 0.5f && Under(go.transform, bar.transform)) return false;
+            }
+            return true;
+        }
 
         static float Alpha(UI_Fade f)
         {
@@ -408,26 +471,10 @@ namespace Play
             return w == null ? 0f : w.alpha;
         }
 
-        /// <summary>The saved values of the keys the game uses (PlayerPrefs has no key list).</summary>
+        /// <summary>Every saved PlayerPrefs value, as text.</summary>
         static Dictionary<string, string> Prefs()
         {
-            var keys = new List<string> { "Purchase", "use_terminal", "clear_mode", "ReviewFin", "LastStage", "ending", "CheckEnding",
-                "ending_flg", "stselect_showrate", "actadrate", "actadpackage", "fade_min", "fade_max" };
-            for (int i = -1; i <= 9; i++) { keys.Add("Hint" + i); keys.Add("ClearStage" + i); }
-            var d = new Dictionary<string, string>();
-            foreach (string k in keys)
-            {
-                if (!PlayerPrefs.HasKey(k)) continue;
-                string s = PlayerPrefs.GetString(k, null);
-                if (s == null)
-                {
-                    int i = PlayerPrefs.GetInt(k, int.MinValue);
-                    s = i != int.MinValue ? i.ToString(CultureInfo.InvariantCulture)
-                        : PlayerPrefs.GetFloat(k).ToString(CultureInfo.InvariantCulture);
-                }
-                d[k] = s;
-            }
-            return d;
+            return EngineHost.Prefs.ToDictionary(kv => kv.Key, kv => System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
         }
 
         #endregion

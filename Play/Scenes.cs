@@ -13,6 +13,7 @@ namespace Play
         public string Name;
         public Type Manager;
         public bool Stage;                  // a Stage scene: common taps, views and props
+        public int StartLocation;           // GameManager.start_location: the screen the stage starts on
         public string[] Taps = new string[0];   // objects tapped by name (the manager's Gimmic switch)
         public string[] Views = new string[0];  // close-up views shown by name
         public string[] Items = new string[0];  // item ids the scene hands out (each has its zoomed view)
@@ -21,6 +22,11 @@ namespace Play
         public (string ev, int start, string tag)[] Tags = new (string, int, string)[0]; // text gimmick tags
     }
 
+    /// <remarks>
+    /// A stage plays on the pair of screens its objects are named after (Sc04_/Sc05_ objects: screens 4
+    /// and 5): start_location is the first of them, or the one its start-up ambience belongs to (Stage05
+    /// and Stage06 set the ambience to half volume, as screen 5 does).
+    /// </remarks>
     public static class Scenes
     {
         /// <summary>Every scene with a manager in src, by scene name.</summary>
@@ -117,7 +123,7 @@ namespace Play
             Add(new SceneSpec
             {
                 Name = "Result", Manager = typeof(EndingManager),
-                Inactive = Split("result_obj result_review result_sns btn_home credit_obj select_end_obj select_btn_frame"),
+                Inactive = Split("result_obj result_thanks result_review result_sns btn_home credit_obj select_end_obj select_btn_frame"),
                 Windows = Split("result_obj result_thanks result_review result_sns btn_home credit_obj select_end_obj select_btn_frame"),
             });
             Add(new SceneSpec { Name = "Stage00", Manager = typeof(Manager00), Stage = true, Taps = Split("Move Open Text"),
@@ -143,7 +149,7 @@ namespace Play
             });
             Add(new SceneSpec
             {
-                Name = "Stage04", Manager = typeof(Manager04), Stage = true,
+                Name = "Stage04", Manager = typeof(Manager04), Stage = true, StartLocation = 2,
                 Taps = Split(@"Move St04_Book_Open St04_Book_Close Sc02_Usemono_02 Sc02_Store Sc02_Up_Mark Sc02_AdBoard
                     St04_Input St04_Card Sc02_Up_Register St04_Drink_01 St04_Drink_02 St04_Drink_03 Up_Drink_01 Up_Drink_02
                     Up_Drink_03 Up_QR_01 St04_Album_01 St04_Album_02 St04_Album_03 St04_Album_04 Sc03_Up_Ticket"),
@@ -156,7 +162,7 @@ namespace Play
             });
             Add(new SceneSpec
             {
-                Name = "Stage05", Manager = typeof(Manager05), Stage = true,
+                Name = "Stage05", Manager = typeof(Manager05), Stage = true, StartLocation = 5,
                 Taps = Split(@"Move St05_Case_Open St05_Case_Close Sc05_Usemono_01 Sc05_Usemono_0201 Sc05_Usemono_0202 St05_Input
                     Sc05_Info St05_Match St05_Use_Match St05_Spanner St05_Bolt_01 St05_Bolt_02 St05_Switch St05_Shovel St05_Snow_02
                     St05_Handle St05_Use_Handle Sc04_Handle_Close St05_Leaf St05_Snow_03 St05_Snow_04 St05_Snow_05 St05_Snow_06
@@ -167,7 +173,7 @@ namespace Play
             });
             Add(new SceneSpec
             {
-                Name = "Stage06", Manager = typeof(Manager06), Stage = true,
+                Name = "Stage06", Manager = typeof(Manager06), Stage = true, StartLocation = 5,
                 Taps = Split(@"Move Open Sc05_Usemono_01 Sc05_Usemono_0201 St06_Usemono_01 St06_Usemono_02 Sc05_Up_Ticket St06_Ball
                     St06_Capsule Up_Capsule_01 St06_Use_Key Sc05_Tablet_Open St06_Tablet_Monitor St06_Tablet_Camera St06_Tablet_Guide
                     St06_Tablet_Info St06_Tablet_Photo St06_Guide St06_Camera St06_Photo"),
@@ -178,7 +184,7 @@ namespace Play
             });
             Add(new SceneSpec
             {
-                Name = "Stage07", Manager = typeof(Manager07), Stage = true,
+                Name = "Stage07", Manager = typeof(Manager07), Stage = true, StartLocation = 6,
                 Taps = Split(@"Move Open Sc06_Usemono_04 St07_Input St07_Parts_01 St07_Parts_02 St07_Parts_03 St07_Parts_04 St07_Key
                     St07_Up_Lock St07_Letter Up_Envelope_01 Sc07_Office_Close_01 Sc07_Office_Close_02 Sc07_Office_Close_03
                     Sc07_Office_Close_04 St07_Knife St07_Card_01 Sc07_Ticket"),
@@ -188,7 +194,7 @@ namespace Play
             });
             Add(new SceneSpec
             {
-                Name = "Stage08", Manager = typeof(Manager08), Stage = true,
+                Name = "Stage08", Manager = typeof(Manager08), Stage = true, StartLocation = 6,
                 Taps = Split(@"Move St08_Tea_Open St08_Tea_Close St08_Orgel_Open St08_Orgel_Close St08_Drawer_Open St08_Drawer_Close
                     St08_Card_Front St08_Card_Back Sc06_Usemono_04 St08_Hint_01 St08_Hint_02 St08_Input_01 St08_Input_02 Sc07_Up_Tea_01
                     Sc07_Up_Tea_02 Sc07_Up_Tea_03 St08_Paper St08_Coin_01 St08_Ribbon St08_Spoon St08_Use_Spoon St08_Parts Sc07_Up_Lock
@@ -197,15 +203,15 @@ namespace Play
                 Items = Split(@"item_card_02 item_doll_01 item_envelope_03 item_envelope_04 item_kippu_04 item_money_01 item_money_02
                     item_money_03 item_orgel_01 item_ribbon_01 item_spoon_01 item_tea_01 item_tea_02"),
                 Inactive = Split("st08_spoon st08_chain[1] st08_parts select_ending btn_ending st08_card_flip[0] st08_keyboard_obj"),
-                Windows = Split("select_ending btn_ending"),
+                Windows = Split("select_ending"),
                 Tags = new[] { ("Intro", 0, "wait_01"), ("Clear", 0, "wait_02") },
             });
             Add(new SceneSpec
             {
-                Name = "Stage09", Manager = typeof(Manager09), Stage = true,
+                Name = "Stage09", Manager = typeof(Manager09), Stage = true, StartLocation = 8,
                 Taps = Split(@"Move Sc09_Storage_Open Sc09_Storage_Close St09_Sign_Dust St09_Cap_Dust_01 St09_Cap_Dust_02
-                    St09_Cap_Dust_03 St09_Bloom St09_Stamp St09_Items St09_Sakura St09_Key St09_Lock St09_KeyBoard"),
-                Views = Split("St09_Get_Items"),
+                    St09_Cap_Dust_03 St09_Bloom St09_Stamp St09_Items St09_Sakura St09_Key St09_Lock St09_KeyBoard Sc09_Storage"),
+                Views = Split("St09_Get_Items Sc09_Storage"),
                 Items = Split("item_broom_01 item_clock_01 item_holder_01 item_key_04 item_kippu_05 item_lantern_01 item_stamp_01"),
                 Inactive = Split(@"st09_cap_dust[1] st09_cap_dust[2] sc09_mark st09_set_items_dummy[1] st09_set_items[0] st09_set_items[1]
                     st09_set_items[2] st09_set_items[3] st09_keyboard st09_keyboard_obj sc08_usemono_05[0]"),
@@ -220,13 +226,12 @@ namespace Play
             get { return All.Values.SelectMany(s => s.Items).Distinct(); }
         }
 
-        /// <summary>Tap names of a scene: its own, plus for a stage the common ones and each container X of an X_Open pair.</summary>
+        /// <summary>Tap names of a scene: its own, plus for a stage the common ones and each common container X (of X_Open).</summary>
         public static List<string> TapsOf(SceneSpec s)
         {
             var taps = new List<string>(s.Taps);
             if (s.Stage)
-                taps.AddRange(CommonTaps);
-            taps.AddRange(Containers(taps).ToList());
+                taps.AddRange(CommonTaps.Concat(Containers(CommonTaps)));
             return taps.Distinct().ToList();
         }
 
@@ -238,7 +243,7 @@ namespace Play
             {
                 var taps = TapsOf(s);
                 views.AddRange(CommonViews);
-                views.AddRange(Containers(taps));
+                views.AddRange(Containers(CommonTaps));
                 views.AddRange(taps.Where(t => System.Text.RegularExpressions.Regex.IsMatch(t, @"^St\d\d_(Input|Hint)")));
             }
             views.AddRange(s.Views);
