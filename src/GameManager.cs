@@ -185,7 +185,7 @@ public class GameManager
         else
         {
             // A stage_num of -1 marks a scene that is not a stage. OnApplicationPause checks
-            // stage_num > 0 before it resumes audio or shows an interstitial.
+            // stage_num > 0 before it shows an interstitial.
             stage_num = -1;
         }
 
@@ -915,11 +915,11 @@ public class GameManager
     {
         if (AdUtility.IsAd) {
             if (Pause == false) {
+                AudioController.UnpauseAll();
                 if (stage_num > 0) {
-                    AudioController.UnpauseAll();
-                    // When the app resumes, an interstitial appears only if the ads have not been
-                    // bought, no hint, menu or share screen is open, and ads_limiter is off. Audio
-                    // is paused on every pause but resumed only inside a stage.
+                    // When the app resumes inside a stage, an interstitial appears only if the ads
+                    // have not been bought, no hint, menu or share screen is open, and ads_limiter
+                    // is off.
                     if (PlayerPrefs.GetString ("Purchase", "Faild") != "Success" && !ui.hint.obj.activeSelf && !ui.menu.obj.activeSelf && !ui.joint.obj.activeSelf && !ads_limiter) {
                         AdInterstitial.Instance.InterstitialShow ();
                     }
