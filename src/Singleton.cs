@@ -3,25 +3,8 @@ using UnityEngine;
 /// <summary>
 /// シーンをまたいで一つだけ残すMonoBehaviourの基底クラス
 /// </summary>
-public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+public class Singleton<T> : SingletonMonoBehaviour<T> where T : MonoBehaviour
 {
-    private static T instance;
-
-    /// <summary>
-    /// インスタンスを取得
-    /// </summary>
-    public static T Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = (T)FindObjectOfType(typeof(T));
-            }
-            return instance;
-        }
-    }
-
     /// <summary>
     /// 最初のインスタンスならtrue、重複していれば自身を破棄してfalse
     /// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
-    private static T instance;
+    protected static T instance;
 
     /// <summary>
     /// シーンで動いているインスタンスを取得
