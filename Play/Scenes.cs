@@ -18,6 +18,7 @@ namespace Play
         public string[] Views = new string[0];  // close-up views shown by name
         public string[] Items = new string[0];  // item ids the scene hands out (each has its zoomed view)
         public string[] Inactive = new string[0]; // "field" or "field[i]" that start hidden
+        public string[] CollidersOff = new string[0]; // tap targets whose collider starts off (the code turns it on as a gate)
         public string[] Windows = new string[0];  // manager fields the start reports when shown
         public (string ev, int start, string tag)[] Tags = new (string, int, string)[0]; // text gimmick tags
     }
@@ -135,6 +136,7 @@ namespace Play
                     St01_Perforator St01_Ticket St01_Cloth Up_Perforator_01 Up_Ticket_01 Sc00_RainDrop St01_Dirt St01_Tag
                     St01_Tag_Dummy Sc00_Ticket"),
                 Views = Split("Sc00_Bag Sc00_Box"),
+                CollidersOff = Split("Sc00_Box_Close St01_Cloth"),
                 Items = Split("item_cloth_01 item_cloth_02 item_perforator_01 item_ticket_01 item_ticket_02 item_usemono_01"),
             });
             Add(new SceneSpec
@@ -145,6 +147,7 @@ namespace Play
                 Views = Split("Sc00_Office St02_Coins"),
                 Items = Split("item_coin_01 item_coin_02 item_coin_03 item_coin_04 item_kippu_01 item_lever_01 item_octagon_01 item_sunglasses_01"),
                 Inactive = Split("st02_waterrings[0] st02_waterrings[1] st02_set_coin_dummy st02_flog st02_keyboard_obj sc01_star"),
+                CollidersOff = Split("Sc01_Plant_02 St02_Lever Sc00_Office_Close Sc00_Case_Close"),
                 Tags = new[] { ("Clear", 0, "wait") },
             });
             Add(new SceneSpec
@@ -158,6 +161,7 @@ namespace Play
                     item_kippu_02 item_photo_01 item_qr_01 item_qr_02 item_qr_03"),
                 Inactive = Split(@"st04_use_card st04_use_photo st04_lock[1] st04_albums[1] st04_albums[2] st04_albums[3]
                     st04_lits[0] st04_lits[1] st04_lits[2] st04_keyboard_obj_01 st04_keyboard_obj_02"),
+                CollidersOff = Split("St04_Book_Close"),
                 Tags = new[] { ("Clear", 0, "wait"), ("Event_01", 0, "get_book"), ("Event_01", 10, "read_qr") },
             });
             Add(new SceneSpec
@@ -170,6 +174,8 @@ namespace Play
                 Views = Split("Sc04_Speaker Sc05_Bench St05_RailRoad"),
                 Items = Split("item_case_02 item_handle_01 item_leaf_01 item_matches_01 item_shovel_01 item_spanner_01 item_usemono_03 item_zipper_01"),
                 Inactive = Split("sc05_fire[1] sc05_cat[1] sc05_bench st05_shovel sc04_ice[0] sc05_leaf[0] sc05_leaf[1] sc05_zipper[0] sc05_zipper[1]"),
+                CollidersOff = Split(@"Sc04_Panel_Close St05_Handle Sc04_Handle_Close St05_Leaf St05_Snow_04 St05_Snow_05 St05_Snow_06
+                    St05_Snow_07 St05_Zipper Sc05_Pouch_Close St05_Case_Close"),
             });
             Add(new SceneSpec
             {
@@ -180,6 +186,7 @@ namespace Play
                 Views = Split("St06_GetKey St06_Photo_01 St06_Photo_02"),
                 Items = Split("item_ball_01 item_capsule_01 item_key_02 item_kippu_03 item_tablet_01"),
                 Inactive = Split("st06_monitor[0] st06_monitor[1] st06_monitor[2] st06_monitor[3] sc05_usemono[2] st06_floor st06_keyboard_obj"),
+                CollidersOff = Split("Sc05_Info_Close"),
                 Tags = new[] { ("Clear", 0, "wait"), ("Event_01", 0, "usemono_ball") },
             });
             Add(new SceneSpec
@@ -191,6 +198,7 @@ namespace Play
                 Views = Split("Sc06_Bench Sc06_Direction Sc06_Trunk"),
                 Items = Split("item_envelope_01 item_envelope_02 item_flag_01 item_flag_02 item_flag_03 item_flag_04 item_key_03 item_knife_01"),
                 Inactive = Split("st07_card[1] sc07_office_close[4] sc07_light sc07_counter sc06_parts_dummmy"),
+                CollidersOff = Split("Sc06_Box_Close Sc06_Trank_Close"),
             });
             Add(new SceneSpec
             {
@@ -203,6 +211,7 @@ namespace Play
                 Items = Split(@"item_card_02 item_doll_01 item_envelope_03 item_envelope_04 item_kippu_04 item_money_01 item_money_02
                     item_money_03 item_orgel_01 item_ribbon_01 item_spoon_01 item_tea_01 item_tea_02"),
                 Inactive = Split("st08_spoon st08_chain[1] st08_parts select_ending btn_ending st08_card_flip[0] st08_keyboard_obj"),
+                CollidersOff = Split("St08_Tea_Close St08_Drawer_Close Sc07_Counter_Close"),
                 Windows = Split("select_ending"),
                 Tags = new[] { ("Intro", 0, "wait_01"), ("Clear", 0, "wait_02") },
             });
@@ -215,6 +224,7 @@ namespace Play
                 Items = Split("item_broom_01 item_clock_01 item_holder_01 item_key_04 item_kippu_05 item_lantern_01 item_stamp_01"),
                 Inactive = Split(@"st09_cap_dust[1] st09_cap_dust[2] sc09_mark st09_set_items_dummy[1] st09_set_items[0] st09_set_items[1]
                     st09_set_items[2] st09_set_items[3] st09_keyboard st09_keyboard_obj sc08_usemono_05[0]"),
+                CollidersOff = Split("Sc09_Storage_Close St09_Key"),
                 Tags = new[] { ("Clear_01", 0, "wait_01"), ("Clear_01", 10, "wait_02"), ("Clear_01", 20, "wait_03"),
                     ("Clear_02", 0, "wait_04"), ("Clear_02", 10, "wait_05"), ("Clear_02", 20, "wait_06") },
             });

@@ -76,14 +76,13 @@ namespace Escape.Tests
             return ev;
         }
 
-        /// <summary>Scene content set before the scene wakes: text events, and the taps whose colliders the code turns on later.</summary>
-        static void Content(string scene, string offTaps, params TextEvent[] events)
+        /// <summary>Scene text events set before the scene wakes.</summary>
+        static void Content(string scene, params TextEvent[] events)
         {
             EngineHost.SceneBuilt += s =>
             {
                 if (s != scene) return;
                 foreach (var e in events) Game.Built.SetText(e);
-                foreach (string t in offTaps.Split(' ')) Game.Built.Taps[t].GetComponent<Collider>().enabled = false;
             };
         }
 
@@ -141,7 +140,7 @@ namespace Escape.Tests
         [Fact]
         public void Stage01_FromIntroToStageClear()
         {
-            Content("Stage01", "Sc00_Box_Close St01_Cloth", Ev("Event_01", "A bag.;Something clicks.#event_block"));
+            Content("Stage01", Ev("Event_01", "A bag.;Something clicks.#event_block"));
             Game.Load("Stage01");
             var m = (Manager01)Manager;
             Sees("TextUp", "Intro 0");
@@ -241,7 +240,7 @@ namespace Escape.Tests
         [Fact]
         public void Stage02_FromIntroToStageClear()
         {
-            Content("Stage02", "Sc01_Plant_02 St02_Lever", ClearWait);
+            Content("Stage02", ClearWait);
             Game.Load("Stage02");
             var m = (Manager02)Manager;
             Sees("TextUp", "Intro 0");
@@ -304,7 +303,7 @@ namespace Escape.Tests
             Game.Load("Stage02");
             var m = (Manager02)Manager;
             Press("BtnBack");
-            Tap("St02_Lever");
+            foreach (string t in new[] { "Sc00_Move", "Sc01_Plant_01", "Sc01_Plant_02", "St02_Lever" }) Tap(t);
             Tap("St02_Set_Lever");
             Tap("Sc01_Lever_01");
             Press("BtnBack");
@@ -355,7 +354,7 @@ namespace Escape.Tests
         [Fact]
         public void Stage04_FromIntroToStageClear()
         {
-            Content("Stage04", "St04_Book_Close", ClearWait, Ev("Event_01", "Scan it.;A book!#get_book", "Again.;It reads.#read_qr"));
+            Content("Stage04", ClearWait, Ev("Event_01", "Scan it.;A book!#get_book", "Again.;It reads.#read_qr"));
             Game.Load("Stage04");
             var m = (Manager04)Manager;
             Sees("TextUp", "Intro 0");

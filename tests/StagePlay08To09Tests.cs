@@ -32,34 +32,9 @@ namespace Escape.Tests
             Press("TextCheck");
         }
 
-        static void NoTap(GameObject go) => go.GetComponent<Collider>().enabled = false;
-
-        /// <summary>
-        /// The scenes' own content the flows read: the containers and the key that the locks, the parts
-        /// and the broom open start untappable (the builders' placeholders are all tappable).
-        /// </summary>
-        static void SceneContent()
-        {
-            EngineHost.SceneBuilt += s =>
-            {
-                if (Game.Built.Manager is Manager08 m8)
-                {
-                    NoTap(m8.st08_tea_open[1]);
-                    NoTap(m8.st08_drawer_open[1]);
-                    NoTap(m8.up_screen.sc07_counter_open[1]);
-                }
-                else if (Game.Built.Manager is Manager09 m9)
-                {
-                    NoTap(m9.sc09_storage_open[1]);
-                    NoTap(m9.st09_key);
-                }
-            };
-        }
-
         [Fact]
         public void Stage08_PlayedToTheEnd_ClearButtonLoadsStage09()
         {
-            SceneContent();
             Game.Load("Stage08");
             var m = (Manager08)Manager;
             Says("Intro 0");
@@ -212,7 +187,6 @@ namespace Escape.Tests
         [Fact]
         public void Stage09_PlayedToTheEnd_LastBackSavesAndLoadsResult()
         {
-            SceneContent();
             Game.Load("Stage09");
             var m = (Manager09)Manager;
             Assert.True(m.ui.tool.top.location_label.text == "Screen 8" && AudioController.Playing.Contains("ambient_03"), Game.Describe());
