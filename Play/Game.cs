@@ -75,8 +75,9 @@ namespace Play
         /// The argument is converted to the parameter's type; a GameObject parameter takes an object's name,
         /// or a number: the item slot (BtnItemSelect) or the object whose name starts with the handler's
         /// name and whose digits are that number (BtnStage 3 = "BtnStage03"). The toolbar's buttons, the
-        /// item slots and the windows' buttons press only while shown. Returns false (LastError says why)
-        /// when nothing was pressed.
+        /// item slots and the windows' buttons press only while shown, a lock's only in its view and on a key
+        /// that is on; a public method that is no button's handler never presses. Returns false (LastError
+        /// says why) when nothing was pressed.
         /// </summary>
         public static bool Press(string handler, string arg = null)
         {
@@ -183,7 +184,8 @@ namespace Play
 
         /// <summary>
         /// The toolbar's buttons and the item slots can be pressed only while the player sees them
-        /// (a slot: holding an item, not blocked); returns why not, or null.
+        /// (a slot: holding an item, not blocked), the scene-change buttons and links in a stage only in the
+        /// menu or the share panel, the manager's own buttons as Scenes.Buttons places them; returns why not, or null.
         /// </summary>
         static string Hidden(string handler, string arg)
         {
@@ -221,7 +223,24 @@ namespace Play
                 case "BtnPurchase": case "BtnRestore":
                     return Shown(gm.ui.menu.obj) || Shown(gm.ui.hint.obj) || Shown(gm.ui.joint.obj) ? null
                         : "no window with a purchase button is open";
-                default: return null;
+                case "BtnNext": case "BtnRetry": case "BtnSelect": case "BtnTitle": case "BtnStageSelect": case "BtnStart":
+                case "BtnOmake": case "BtnMoreApp": case "BtnStamp": case "PreReview": case "PreReport": case "PreAsobi": case "PreTwitter":
+                    // In a stage these sit in the menu and the share panel; elsewhere on the scene's own screen.
+                    return !Scenes.All[SceneManager.GetActiveScene().name].Stage || Shown(gm.ui.menu.obj) || Shown(gm.ui.joint.obj) ? null
+                        : "no window with the " + handler + " button is open";
+                default:
+                    var b = ManagerButton(handler);
+                    if (b.handler == null) return null;
+                    if (b.view != null && gm.up_screen.now_up != b.view) return "the " + b.view + " view is not open";
+                    if (b.key == null) return null;
+                    object key = gm;
+                    foreach (string f in b.key.Split('.')) key = SceneBuilder.Get(key, f);
+                    if (key is GameObject[] keys)
+                        key = int.TryParse(arg, out int k) && k >= 0 && k < keys.Length ? keys[k] : null;
+                    button = key as GameObject;
+                    if (button == null) return "no key " + (arg ?? "given") + " for " + handler;
+                    if (Shown(button) && !button.GetComponent<Collider>().enabled) return "the " + handler + " " + arg + " key is off";
+                    break;
             }
             return button != null && !Shown(button) ? "the " + handler + " button is not shown" : null;
         }
@@ -237,7 +256,17 @@ namespace Play
             if (gm != null && gm.btn != null) first.Add(gm.btn);
             if (gm != null) first.Add(gm);
             // A button on a hidden object cannot be pressed: other components count only while active.
-            return first.Concat(all.Where(c => c.gameObject.activeInHierarchy && c.enabled)).Distinct();
+            // Only buttons' handlers press: BtnManager's, the keyboards', the links' and the manager's own (Scenes.Buttons).
+            return first.Concat(all.Where(c => c.gameObject.activeInHierarchy && c.enabled)).Distinct()
+                .Where(c => c is BtnManager ? handler.StartsWith("Btn") : c is GameManager ? ManagerButton(handler).handler != null
+                    : c is Gimmic_Keyboard || c is St04_SoftKeyboard || c is Review);
+        }
+
+        /// <summary>The scene manager's button for a handler (Scenes.Buttons), or default when it has none.</summary>
+        static (string handler, string view, string key) ManagerButton(string handler)
+        {
+            return Scenes.Buttons.TryGetValue(SceneManager.GetActiveScene().name, out var list)
+                ? list.FirstOrDefault(b => b.handler == handler) : default;
         }
 
         static object Convert(string arg, Type t, string handler)

@@ -113,6 +113,28 @@ namespace Play
         public const string SetItemAnswer = "0123";  // SetItem: clock, holder, lantern, stamp into slot 0..3
         public const string KeyboardAnswer = "answer"; // Gimmic_Keyboard (ticket/address keyboards)
 
+        /// <summary>
+        /// The scene manager's own buttons by scene: the handler, the close-up view it sits in (null: any)
+        /// and the manager field (a path) of what is pressed: one object, or the lock's keys indexed by
+        /// the argument. A manager method not listed is no button's handler.
+        /// </summary>
+        public static readonly Dictionary<string, (string handler, string view, string key)[]> Buttons = new Dictionary<string, (string, string, string)[]>
+        {
+            ["Select"] = new[] { ("BtnStage", (string)null, (string)null) },
+            ["Result"] = new[] { ("ResultClose", (string)null, "result_obj"), ("ReviewClose", null, "result_review"),
+                ("SelectEnding_01", null, "select_btn_frame"), ("SelectEnding_02", null, "select_btn_frame"),
+                ("BtnCreditShow", null, "btn_credit"), ("BtnCreditClose", null, "credit_obj") },
+            ["Stage00"] = new[] { ("GetTest", (string)null, (string)null), ("UseTest", null, null) },
+            ["Stage01"] = new[] { ("InputAction01", "St01_Input_01", "st01_input_01.input_objs"), ("InputAction02", "St01_Input_02", "st01_input_btns") },
+            ["Stage02"] = new[] { ("InputAction01", "St02_Input_01", "st02_input_btns"), ("InputAction02", "St02_Input_02", "st02_input_02.input_objs") },
+            ["Stage04"] = new[] { ("InputAction01", "St04_Input", "st04_input_btns") },
+            ["Stage05"] = new[] { ("InputAction01", "St05_Input", "st05_input_btns") },
+            ["Stage07"] = new[] { ("InputAction01", "St07_Input", "st07_input_btns"), ("InputCheck01", "St07_Input", "st07_input_check") },
+            ["Stage08"] = new[] { ("InputAction01", "St08_Input_01", "st08_input_01.input_objs"), ("InputCheck01", "St08_Input_01", "st08_input_check"),
+                ("InputAction02", "St08_Input_02", "st08_input_02.input_objs"), ("Ending_01", null, "btn_ending"), ("Ending_02", null, "btn_ending") },
+            ["Stage09"] = new[] { ("InputAction01", "Sc09_Storage", "st09_input.input_objs"), ("InputAction02", null, "st09_set_items") },
+        };
+
         static Scenes()
         {
             Add(new SceneSpec { Name = "Opening", Manager = typeof(OpeningManager) });

@@ -224,6 +224,7 @@ namespace Escape.Tests
             Assert.Equal("上段バナー,下段バナー", Ads);
             Resume();
             Assert.Equal(1, Interstitials);
+            Press("BtnMenuShow");
             Press("BtnMoreApp");
             Assert.Equal(2, Interstitials);
             NoErrors();
@@ -242,14 +243,17 @@ namespace Escape.Tests
             };
             foreach (var kv in expected)
             {
+                Press("BtnMenuShow");                  // the links sit in the menu
                 Press(kv.Key);
                 Assert.Equal(kv.Value, EngineHost.OpenedUrls.Last());
+                Press("BtnMenuClose");
                 Resume();
                 Assert.Equal(0, Interstitials);
             }
             Assert.Equal(1, PlayerPrefs.GetInt("ReviewFin"));
             Resume();                                  // the exclusion was used up
             Assert.Equal(1, Interstitials);
+            Press("BtnMenuShow");
             Press("BtnStamp");
             Assert.Equal("https://line.me/S/sticker/4563311", EngineHost.OpenedUrls.Last());
             NoErrors();
@@ -365,6 +369,7 @@ namespace Escape.Tests
             PlayerPrefs.SetString("ClearStage8", "Clear");   // shows the select screen's stage 9 button
             Game.Load(from);
             var before = Manager;
+            if (from != "Select") Press("BtnMenuShow");   // a stage's scene buttons sit in the menu
             Press(handler, handler == "BtnStage" ? "9" : null);
             Assert.Equal(expected, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.NotSame(before, Manager);
@@ -394,6 +399,16 @@ namespace Escape.Tests
             Assert.Equal("unlock", PlayerPrefs.GetString("Hint1"));
             Assert.All(Manager.ui.btn_restore, b => Assert.False(b.activeSelf));
             NoErrors();
+        }
+
+        [Fact]
+        public void Press_ReachesOnlyAButtonsHandler_OpantsuIsRefusedAndThePurchaseStaysUnpaid()
+        {
+            StartStage();
+            Assert.False(Game.Press("Opantsu"));
+            Assert.Equal("no button wired to Opantsu here", Game.LastError);
+            Assert.False(PlayerPrefs.HasKey("Purchase"));
+            Assert.Equal("上段バナー,下段バナー", Ads);
         }
 
         [Fact]

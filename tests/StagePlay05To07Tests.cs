@@ -170,6 +170,8 @@ namespace Escape.Tests
                 press InputAction01 1 => heard: input_02");
             Assert.False(m.st05_input_btns[1].GetComponent<Collider>().enabled);
             Assert.Equal(1, m.st05_input_btns[1].GetComponent<SpriteController>().GetNowSpriteNum());
+            Assert.False(Game.Press("InputAction01", "1"), "a key that is off was pressed");
+            Assert.Equal(1, m.st05_input.input_cnt);
             Play(@"press InputAction01 2
                 press InputAction01 4
                 press InputAction01 5 => view: St05_Input | text: ""Common_01 4"" | buttons: menu hint back | !unlock_01");
