@@ -309,15 +309,5 @@ namespace Play
         {
             return new TextParameter { character = SelectCharacter.System, situation = SelectSituation.TextOnly, text = text };
         }
-
-        /// <summary>A text event from lines, ending in its End entry (for tests that set their own content).</summary>
-        public static TextEvent Event(string name, params string[] lines)
-        {
-            var ev = new TextEvent { event_name = name };
-            foreach (string l in lines)
-                ev.parameters.Add(Line(l));
-            ev.parameters.Add(new TextParameter { character = SelectCharacter.End });
-            return ev;
-        }
     }
 }

@@ -4,10 +4,7 @@ namespace AdExtension
     /// <summary>States reported through AdInterstitial.OnMovieEvent.</summary>
     public enum MovieState
     {
-        LOAD,
-        START,
         FINISH,
         CLOSE,
-        FAILED,
     }
 }

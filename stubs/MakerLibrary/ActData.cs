@@ -116,6 +116,5 @@ namespace Act.Extensions
     {
         ALL,
         IOS,
-        ANDROID,
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the maker's shared library, server logging (ActTransmission.PostData, DataTransmission): a small working replacement written from its callers.
-using System;
 using System.Collections;
 using System.Text;
 using UnityEngine;
@@ -33,31 +32,16 @@ namespace ActTransmission
             string url = ServerExamination.BaseURL + Endpoint;
             WWWForm form = new WWWForm();
             StringBuilder pairs = new StringBuilder();
-            if (datas != null)
+            foreach (PostData data in datas)
             {
-                foreach (PostData data in datas)
-                {
-                    if (data == null)
-                        continue;
-                    form.AddField(data.Key, data.Value.ToString());
-                    if (pairs.Length > 0)
-                        pairs.Append('&');
-                    pairs.Append(data.Key).Append('=').Append(data.Value);
-                }
+                form.AddField(data.Key, data.Value.ToString());
+                if (pairs.Length > 0)
+                    pairs.Append('&');
+                pairs.Append(data.Key).Append('=').Append(data.Value);
             }
             Debug.Log("[transmission] post " + url + " " + pairs);
 
-            WWW www;
-            try
-            {
-                www = new WWW(url, form);
-            }
-            catch (Exception e)
-            {
-                Debug.Log("[transmission] failed: " + e.Message);
-                yield break;
-            }
-            using (www)
+            using (WWW www = new WWW(url, form))
             {
                 while (!www.isDone)
                     yield return null;

@@ -4,25 +4,12 @@ using UnityEngine;
 
 public static class MyExtention
 {
-    /// <summary>The T components of the direct children of <paramref name="parent"/> (not grandchildren), in hierarchy order.</summary>
-    public static List<T> GetChildrenWithoutGrandchildren<T>(Transform parent) where T : Component
+    /// <summary>The direct children of <paramref name="parent"/> (not grandchildren), in hierarchy order.</summary>
+    public static List<T> GetChildrenWithoutGrandchildren<T>(Transform parent) where T : Transform
     {
         List<T> result = new List<T>();
-        if (parent == null)
-            return result;
         for (int i = 0; i < parent.childCount; i++)
-        {
-            Transform child = parent.GetChild(i);
-            T direct = child as T;
-            if (direct != null)
-            {
-                result.Add(direct);
-                continue;
-            }
-            T component = child.GetComponent<T>();
-            if (component != null)
-                result.Add(component);
-        }
+            result.Add(parent.GetChild(i) as T);
         return result;
     }
 }

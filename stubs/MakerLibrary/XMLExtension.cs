@@ -1,6 +1,5 @@
 // Stand-in for the maker's shared library, XML helpers (XML.Extensions.XMLDebug, XMLExtension): a small working replacement written from its callers.
 using System.Xml;
-using System.Xml.XPath;
 using UnityEngine;
 
 namespace XML.Extensions
@@ -32,19 +31,11 @@ namespace XML.Extensions
 
         /// <summary>
         /// The inner text of the node at <paramref name="path"/> (e.g. "settings/game/hint_mode").
-        /// Throws XmlException when the path is not valid or no node is there.
+        /// Throws XmlException when no node is there.
         /// </summary>
         public static string StringParse(this XmlDocument document, string path)
         {
-            XmlNode node;
-            try
-            {
-                node = document.SelectSingleNode(path);
-            }
-            catch (XPathException e)
-            {
-                throw new XmlException("Invalid path: " + path + " (" + e.Message + ")");
-            }
+            XmlNode node = document.SelectSingleNode(path);
             if (node == null)
                 throw new XmlException("No node at " + path);
             return node.InnerText;

@@ -2,7 +2,7 @@
 /// <summary>A text widget. As in NGUI, a null text is kept as "".</summary>
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Overflow { ShrinkContent, ResizeHeight }
 
     private string mText = "";
     private Overflow mOverflow = Overflow.ShrinkContent;

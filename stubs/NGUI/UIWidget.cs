@@ -18,7 +18,7 @@ public abstract class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
     /// <summary>NGUI's pivot points.</summary>
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { Center }
 
     private Color mColor = Color.white;
     private Pivot mPivot = Pivot.Center;

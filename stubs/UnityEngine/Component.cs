@@ -28,13 +28,7 @@ namespace UnityEngine
             set { if (owner is null) base.name = value; else owner.name = value; }
         }
 
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
     }
 
     /// <summary>A component that can be enabled and disabled.</summary>
@@ -52,8 +46,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledField && owner != null && owner.activeInHierarchy; } }
     }
 
     /// <summary>
@@ -86,7 +78,5 @@ namespace UnityEngine
             if (routine is null) throw new NullReferenceException("routine is null");
             if (ReferenceEquals(routine.owner, this)) Engine.Stop(routine);
         }
-
-        public void StopAllCoroutines() { Engine.StopAll(this); }
     }
 }

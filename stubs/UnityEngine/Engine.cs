@@ -32,7 +32,6 @@ namespace UnityEngine
         internal static double LevelTime;
         internal static float DeltaTime;
         internal static float TimeScale = 1f;
-        internal static float FixedDeltaTime = Step;
         internal static System.Random Rng = new System.Random(Seed);
 
         // ---------------------------------------------------------------- printing
@@ -66,7 +65,6 @@ namespace UnityEngine
             LevelTime = 0;
             DeltaTime = 0f;
             TimeScale = 1f;
-            FixedDeltaTime = Step;
             Rng = new System.Random(Seed);
             PointerEvents.Clear();
             PointerPosition = Vector3.zero;
@@ -101,10 +99,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var required in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (required != null && go.GetComponent(required) == null) AddComponent(go, required);
-            }
+                if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var previous = Constructing;
             Constructing = go;
             Component c;
@@ -152,11 +147,8 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b is MonoBehaviour mb && mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy)
-            {
-                var m = MessagesOf(mb.GetType());
-                Call(mb, mb.enabled ? m.OnEnable : m.OnDisable, null);
-            }
+            if (b is MonoBehaviour mb && mb.enabled && mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy)
+                Call(mb, MessagesOf(mb.GetType()).OnEnable, null);
         }
 
         internal static void SetActive(GameObject go, bool value)
@@ -184,11 +176,7 @@ namespace UnityEngine
                         if (!c.awoken) { if (!Building) Wake(c); }
                         else if (c is MonoBehaviour mb && mb.enabled) Call(mb, MessagesOf(mb.GetType()).OnEnable, null);
                     }
-                    else if (c is MonoBehaviour mb)
-                    {
-                        if (mb.awoken && mb.enabled) Call(mb, MessagesOf(mb.GetType()).OnDisable, null);
-                        StopAll(mb);
-                    }
+                    else if (c is MonoBehaviour mb) StopAll(mb);
                 }
             }
         }
@@ -233,15 +221,6 @@ namespace UnityEngine
             CollectAll(go, list);
             foreach (var o in list)
             {
-                if (!o.activeInHierarchy) continue;
-                foreach (var c in o.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.awoken && mb.enabled && !mb.destroyed) Call(mb, MessagesOf(mb.GetType()).OnDisable, null);
-            }
-            foreach (var o in list)
-                foreach (var c in o.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, MessagesOf(mb.GetType()).OnDestroy, null);
-            foreach (var o in list)
-            {
                 o.destroyed = true;
                 foreach (var c in o.components) c.destroyed = true;
             }
@@ -257,12 +236,6 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c)
         {
-            if (c is MonoBehaviour mb && mb.awoken)
-            {
-                var m = MessagesOf(mb.GetType());
-                if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, m.OnDisable, null);
-                Call(mb, m.OnDestroy, null);
-            }
             c.destroyed = true;
             c.owner.components.Remove(c);
             if (c is MonoBehaviour b) StopAll(b);
@@ -678,7 +651,7 @@ namespace UnityEngine
 
         internal sealed class MessageSet
         {
-            internal Msg Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, OnDestroy, OnApplicationPause;
+            internal Msg Awake, OnEnable, Start, Update, FixedUpdate, OnApplicationPause;
             internal Msg OnMouseDown, OnMouseUp, OnMouseDrag, OnMouseOver, OnMouseExit;
             internal Msg OnCollisionEnter, OnCollisionStay, OnCollisionExit, OnTriggerEnter, OnTriggerStay, OnTriggerExit;
             internal bool HasPhysics;
@@ -693,11 +666,9 @@ namespace UnityEngine
             {
                 Awake = Find(t, "Awake", null),
                 OnEnable = Find(t, "OnEnable", null),
-                OnDisable = Find(t, "OnDisable", null),
                 Start = Find(t, "Start", null),
                 Update = Find(t, "Update", null),
                 FixedUpdate = Find(t, "FixedUpdate", null),
-                OnDestroy = Find(t, "OnDestroy", null),
                 OnApplicationPause = Find(t, "OnApplicationPause", typeof(bool)),
                 OnMouseDown = Find(t, "OnMouseDown", null),
                 OnMouseUp = Find(t, "OnMouseUp", null),

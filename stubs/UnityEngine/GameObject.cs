@@ -13,8 +13,6 @@ namespace UnityEngine
         internal readonly long order;
         readonly Transform transformField;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -22,11 +20,6 @@ namespace UnityEngine
             Engine.Objects.Add(this);
             transformField = new Transform();
             Engine.Attach(this, transformField);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform { get { return transformField; } }

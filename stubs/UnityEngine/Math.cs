@@ -12,13 +12,9 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         /// <summary>t is clamped to 0..1.</summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -27,19 +23,11 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         /// <summary>Approximate, as in Unity (difference below 1e-5).</summary>
         public static bool operator ==(Vector3 a, Vector3 b)
@@ -71,16 +59,6 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            float dx = a.x - b.x, dy = a.y - b.y;
-            return dx * dx + dy * dy < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-
         public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
 
         public override bool Equals(object other) { return other is Vector2 v && Equals(v); }
@@ -102,20 +80,11 @@ namespace UnityEngine
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        /// <summary>t is clamped to 0..1.</summary>
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         /// <summary>Approximate, as in Unity.</summary>
         public static bool operator ==(Color x, Color y)
@@ -145,23 +114,7 @@ namespace UnityEngine
         /// <summary>t is clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
-        public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-
-        public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
-
-        public static float Abs(float f) { return Math.Abs(f); }
-
-        public static int Abs(int value) { return Math.Abs(value); }
-
-        public static float Min(float a, float b) { return a < b ? a : b; }
-
-        public static int Min(int a, int b) { return a < b ? a : b; }
-
-        public static float Max(float a, float b) { return a > b ? a : b; }
-
-        public static int Max(int a, int b) { return a > b ? a : b; }
     }
 
     /// <summary>An axis-aligned box.</summary>
@@ -178,12 +131,6 @@ namespace UnityEngine
         public Vector3 min { get { return center - extents; } }
 
         public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
     }
 
     public struct Ray
@@ -200,10 +147,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
 
         public Transform transform { get { return collider?.transform; } }
-
-        public Vector3 point { get; internal set; }
-
-        public float distance { get; internal set; }
     }
 
     public struct Keyframe
@@ -221,6 +164,9 @@ namespace UnityEngine
     {
         Keyframe[] keyframes;
 
+        /// <summary>An empty curve (Evaluate gives 0): what a serialized field the scene leaves unset holds.</summary>
+        public AnimationCurve() : this(new Keyframe[0]) { }
+
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys
@@ -231,13 +177,6 @@ namespace UnityEngine
                 keyframes = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
                 Array.Sort(keyframes, (p, q) => p.time.CompareTo(q.time));
             }
-        }
-
-        public int length { get { return keyframes.Length; } }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         public float Evaluate(float time)

@@ -73,11 +73,6 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) return c;
             return null;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
     }
 
     /// <summary>A data object that lives outside scenes.</summary>

@@ -25,8 +25,6 @@ namespace UnityEngine
     /// <summary>A 2D box centred on the transform's world position (size times the lossy scale; rotation ignored).</summary>
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
         public Bounds bounds
@@ -47,8 +45,6 @@ namespace UnityEngine
         public Collider collider { get; }
 
         public Transform transform { get { return collider.transform; } }
-
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics
@@ -78,12 +74,7 @@ namespace UnityEngine
                 bestDistance = distance;
             }
             if (best is null) return false;
-            hitInfo = new RaycastHit
-            {
-                collider = best,
-                distance = bestDistance,
-                point = new Vector3(o.x, o.y, forward ? o.z + bestDistance : o.z - bestDistance),
-            };
+            hitInfo = new RaycastHit { collider = best };
             return true;
         }
     }

@@ -51,8 +51,6 @@ namespace UnityEngine
             return store.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         }
 
-        public static void SetFloat(string key, float value) { store[key] = value; Save(); }
-
         public static float GetFloat(string key, float defaultValue = 0f)
         {
             return store.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
@@ -66,10 +64,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return store.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { if (store.Remove(key)) Save(); }
-
-        public static void DeleteAll() { store.Clear(); Save(); }
 
         public static void Save()
         {

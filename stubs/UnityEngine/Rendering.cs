@@ -20,47 +20,20 @@ namespace UnityEngine
 
     public class Texture : Object { }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
+    public class RenderTexture : Texture { }
 
-        public int width { get; }
-
-        public int height { get; }
-    }
-
-    /// <summary>Keeps the values set on it.</summary>
+    /// <summary>Keeps the floats set on it (textures and colours are never read back, so not kept).</summary>
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
-            colors = new Dictionary<string, Color>(source.colors);
-        }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
 
         public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
 
-        public void SetTexture(string name, Texture value) { textures[name] = value; }
+        public void SetTexture(string name, Texture value) { }
 
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out var v) ? v : null; }
-
-        public void SetColor(string name, Color value) { colors[name] = value; }
-
-        public Color GetColor(string name) { return colors.TryGetValue(name, out var v) ? v : default(Color); }
+        public void SetColor(string name, Color value) { }
     }
 
     public static class Graphics

@@ -17,15 +17,6 @@ namespace UnityEngine
             get { return Engine.TimeScale; }
             set { Engine.TimeScale = value < 0f ? 0f : value; }
         }
-
-        /// <summary>Kept as set; FixedUpdate runs once per frame whatever its value.</summary>
-        public static float fixedDeltaTime
-        {
-            get { return Engine.FixedDeltaTime; }
-            set { Engine.FixedDeltaTime = value; }
-        }
-
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     /// <summary>The pointer (mouse button 0 / one finger) driven by EngineHost.</summary>
@@ -34,10 +25,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Engine.PointerPosition; } }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.PointerDownFrame; }
-
-        public static bool GetMouseButton(int button) { return button == 0 && Engine.PointerHeld; }
-
-        public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.PointerUpFrame; }
     }
 
     /// <summary>Prints to the console and appends to EngineHost.Output.</summary>
@@ -103,11 +90,8 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]

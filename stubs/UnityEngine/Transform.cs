@@ -24,8 +24,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (ReferenceEquals(newParent, parentField)) return;
@@ -88,8 +86,6 @@ namespace UnityEngine
         }
 
         public Vector3 localEulerAngles { get { return localEulerField; } set { localEulerField = value; } }
-
-        public Vector3 localScale { get { return localScaleField; } set { localScaleField = value; } }
 
         public Vector3 lossyScale
         {

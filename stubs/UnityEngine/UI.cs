@@ -15,15 +15,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : Graphic { }
 
-    public class RawImage : Graphic
-    {
-        public Texture texture { get; set; }
-    }
+    public class RawImage : Graphic { }
 
     public class Text : Graphic
     {

@@ -9,7 +9,7 @@ namespace UnityEngine.Video
 
     /// <summary>
     /// Plays a clip's clock: time stays within [0, clip.length]; while playing (enabled, active object) it advances
-    /// by deltaTime * playbackSpeed each frame, before FixedUpdate, and stops at the end.
+    /// by deltaTime each frame, before FixedUpdate, and stops at the end.
     /// </summary>
     public sealed class VideoPlayer : Behaviour
     {
@@ -26,8 +26,6 @@ namespace UnityEngine.Video
                 timeField = value < 0 ? 0 : value > max ? max : value;
             }
         }
-
-        public float playbackSpeed { get; set; } = 1f;
 
         public bool isPlaying { get; private set; }
 
@@ -49,7 +47,7 @@ namespace UnityEngine.Video
         internal void Advance(float deltaTime)
         {
             if (!isPlaying) return;
-            time = timeField + deltaTime * playbackSpeed;
+            time = timeField + deltaTime;
             if (clip == null || timeField >= clip.length) isPlaying = false;
         }
     }

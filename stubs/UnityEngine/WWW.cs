@@ -53,8 +53,6 @@ namespace UnityEngine
         /// <summary>null on success; otherwise what went wrong (e.g. "404 Not Found").</summary>
         public string error { get { lock (gate) return errorText; } }
 
-        public byte[] bytes { get { lock (gate) return data ?? new byte[0]; } }
-
         public string text
         {
             get
@@ -136,7 +134,5 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
     }
 }
