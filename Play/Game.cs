@@ -156,7 +156,8 @@ namespace Play
             {
                 case "tap":
                     if (rest == null) error = "usage: tap NAME";
-                    else if (!Tap(rest)) error = "nothing named " + rest + " to tap here";
+                    else if (!Tap(rest)) error = EngineHost.Find(rest) is GameObject g && (g.GetComponent<Collider>() != null || g.GetComponent<Collider2D>() != null)
+                        ? rest + " cannot be tapped now" : "nothing named " + rest + " to tap here";
                     break;
                 case "press":
                     if (rest == null) { error = "usage: press HANDLER [ARG]"; break; }
@@ -434,13 +435,14 @@ namespace Play
             foreach (var go in EngineHost.AllObjects.Where(Shown))
             {
                 var kb = go.GetComponent<Gimmic_Keyboard>();
-                if (kb != null) w.Add("keyboard \"" + SceneBuilder.Get(kb, "input_text") + "\"");
+                if (kb != null) w.Add("keyboard \"" + kb.input_label.text + "\"");
                 var kana = go.GetComponent<St04_SoftKeyboard>();
                 if (kana != null) w.Add("kana keyboard \"" + kana.input_label.text + "\"");
             }
             if (Scenes.All.TryGetValue(SceneManager.GetActiveScene().name, out var spec))
                 foreach (string f in spec.Windows)
                     if (Shown(SceneBuilder.Get(gm, f) as GameObject)) w.Add(f);
+            if (gm is Manager08 m8 && Shown(m8.select_ending) && Shown(m8.btn_ending)) w.Add("ending buttons: Ending_01 Ending_02");
             if (gm is SelectManager sel)
             {
                 w.Add("stages: " + string.Join(" ", sel.btn_stages.Where(Shown).Select(b => b.name.Replace("BtnStage", ""))));

@@ -138,6 +138,7 @@ namespace Play
                 Views = Split("Sc00_Bag Sc00_Box"),
                 CollidersOff = Split("Sc00_Box_Close St01_Cloth"),
                 Items = Split("item_cloth_01 item_cloth_02 item_perforator_01 item_ticket_01 item_ticket_02 item_usemono_01"),
+                Tags = new[] { ("Event_01", 0, "event_block") },
             });
             Add(new SceneSpec
             {
@@ -156,7 +157,7 @@ namespace Play
                 Taps = Split(@"Move St04_Book_Open St04_Book_Close Sc02_Usemono_02 Sc02_Store Sc02_Up_Mark Sc02_AdBoard
                     St04_Input St04_Card Sc02_Up_Register St04_Drink_01 St04_Drink_02 St04_Drink_03 Up_Drink_01 Up_Drink_02
                     Up_Drink_03 Up_QR_01 St04_Album_01 St04_Album_02 St04_Album_03 St04_Album_04 Sc03_Up_Ticket"),
-                Views = Split("Sc02_Register St04_Store"),
+                Views = Split("Sc02_Register St04_Store Sc02_AdBoard"),
                 Items = Split(@"item_album_01 item_book_01 item_card_01 item_case_03 item_drink_01 item_drink_02 item_drink_03
                     item_kippu_02 item_photo_01 item_qr_01 item_qr_02 item_qr_03"),
                 Inactive = Split(@"st04_use_card st04_use_photo st04_lock[1] st04_albums[1] st04_albums[2] st04_albums[3]

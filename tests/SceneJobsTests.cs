@@ -135,6 +135,7 @@ namespace Escape.Tests
             Assert.Equal("Sc00_Bag", Manager.up_screen.now_up);
             Assert.True(OnUp("Sc00_Bag"));
             Assert.Null(Location);
+            Assert.True(Game.Press("BtnTap"), Game.LastError);   // the bag's event text has a second line
             AudioController.Played.Clear();
             Assert.True(Game.Tap("Sc00_Bag_Close"));
             Assert.True(bag[0].activeSelf && !bag[1].activeSelf);

@@ -9,7 +9,8 @@ public static class ServerExamination
 
     /// <summary>
     /// Base URL of the game's server, ending with '/'. From ESCAPE_SERVER_URL when set, else the
-    /// file:// URL of the ServerData folder beside the program. Read on every access.
+    /// file:// URL of ServerData/usemono2 beside the program (the code's own folder name, which
+    /// NGUIActPackage removes to reach the server's root). Read on every access.
     /// </summary>
     public static string BaseURL
     {
@@ -17,7 +18,7 @@ public static class ServerExamination
         {
             string url = Environment.GetEnvironmentVariable(EnvironmentVariable);
             if (string.IsNullOrEmpty(url))
-                url = "file://" + Path.Combine(AppContext.BaseDirectory, "ServerData");
+                url = "file://" + Path.Combine(AppContext.BaseDirectory, "ServerData", "usemono2");
             if (!url.EndsWith("/"))
                 url += "/";
             return url;
