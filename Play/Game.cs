@@ -115,6 +115,8 @@ namespace Play
                     }
                 }
                 LastError = null;
+                // Typing fills the keyboard's input field; its change calls TextInput with the field's value.
+                if (c is Gimmic_Keyboard kb && handler == "TextInput") kb.input_label.GetComponent<UIInput>().value = kb.input_label.text = arg;
                 try
                 {
                     var result = m.Invoke(c, args);

@@ -226,7 +226,7 @@ namespace Escape.Tests
             LoadStage06();
             var kb = ((Manager06)Manager).st06_keyboard_obj.GetComponent<Gimmic_Keyboard>();
             Play(@"tap Sc05_Up_Ticket => windows: keyboard | !buttons:
-                press TextInput kippu
+                press TextInput kippu => keyboard ""kippu""
                 press TextCheck => view: TextUp | text: ""Common_01 6"" | buttons: menu hint back | !keyboard | !item_kippu_03");
             Assert.Equal("", kb.input_label.text);
             Play(@"press BtnBack => location: Home
