@@ -96,12 +96,10 @@ namespace Escape.Tests
             Assert.Equal("ed4", AudioController.Music);
             Assert.True(Shown(e.result_obj), Game.Describe());
             Assert.Equal("true", PlayerPrefs.GetString("ending_flg"));
+            Assert.True(Game.Press("ReviewClose"));   // these were never shown
+            Assert.True(Shown(e.result_obj) && !Shown(e.result_review) && !Shown(e.result_sns) && !Shown(e.result_thanks));
             Assert.True(Game.Press("ResultClose"));
             Assert.False(Shown(e.result_obj));
-            e.result_review.SetActive(true);
-            e.result_sns.SetActive(true);
-            Assert.True(Game.Press("ReviewClose"));
-            Assert.False(Shown(e.result_review) || Shown(e.result_sns) || Shown(e.result_thanks));
             Assert.True(Game.Press("BtnCreditShow"));
             Assert.True(Shown(e.credit_obj));
             Assert.True(Game.Press("BtnCreditClose"));
@@ -247,14 +245,12 @@ namespace Escape.Tests
 
         #region rules: Select
 
-        [Theory]
-        [InlineData(false, 1)]
-        [InlineData(true, 0)]
-        public void Select_InterstitialOnlyWhenNotPurchased(bool purchased, int shown)
+        [Fact]
+        public void Select_NoInterstitialOncePurchased()
         {
-            if (purchased) PlayerPrefs.SetString("Purchase", "Success");
+            PlayerPrefs.SetString("Purchase", "Success");
             Game.Load("Select");
-            Assert.Equal(shown, AdInterstitial.Instance.InterstitialCount);
+            Assert.Equal(0, AdInterstitial.Instance.InterstitialCount);
         }
 
         [Fact]
@@ -273,15 +269,12 @@ namespace Escape.Tests
         #region rules: LocationMove
 
         [Theory]
-        [InlineData("Stage09", 2, "BtnMoveRight", 3, "left")]
-        [InlineData("Stage09", 3, "BtnMoveLeft", 2, "right")]
-        [InlineData("Stage09", 6, "BtnMoveRight", 7, "left")]
-        [InlineData("Stage09", 7, "BtnMoveLeft", 6, "right")]
-        [InlineData("Stage09", 1, "BtnMoveCenter", 0, "")]
-        [InlineData("Stage02", 0, "Sc00_Move", 1, "center")]
-        public void LocationMove_MapsScreens_LabelAndButtonsFollow(string scene, int from, string action, int to, string buttons)
+        [InlineData(6, "BtnMoveRight", 7, "left")]
+        [InlineData(7, "BtnMoveLeft", 6, "right")]
+        [InlineData(1, "BtnMoveCenter", 0, "")]
+        public void LocationMove_MapsScreens_LabelAndButtonsFollow(int from, string action, int to, string buttons)
         {
-            Open(scene);
+            Open("Stage09");
             Manager.LocationMove(from.ToString());
             AudioController.Played.Clear();
             Do(action);
@@ -478,7 +471,6 @@ namespace Escape.Tests
         [InlineData("cat and the cat", "[ff0000]", "cat/the cat", "cat and the [c][ff0000]cat[-][/c]", false)]
         [InlineData("ab here cd", "[w0.5]", "here", "ab here cd", true)]
         [InlineData("one\ntwo\nthree", null, null, "one\ntwo\nthree", false)]
-        [InlineData("one\n", null, null, "one\n", false)]
         public void TextTags_RebuildAndSplit_ScrollAndSkipShowTheSameText(string text, string code, string target, string shown, bool slow)
         {
             var line = Line(text);

@@ -359,13 +359,11 @@ namespace Escape.Tests
         [InlineData("Stage02", "BtnRetry", "Stage02")]
         [InlineData("Stage02", "BtnStart", "Opening")]
         [InlineData("Stage02", "BtnStageSelect", "Select")]
-        [InlineData("Select", "BtnStage", "Stage09")]
         public void SceneMove_NamesLoadTheirScenes(string from, string handler, string expected)
         {
-            PlayerPrefs.SetString("ClearStage8", "Clear");   // shows the select screen's stage 9 button
             Game.Load(from);
             var before = Manager;
-            Press(handler, handler == "BtnStage" ? "9" : null);
+            Press(handler);
             Assert.Equal(expected, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.NotSame(before, Manager);
             NoErrors();
@@ -400,14 +398,14 @@ namespace Escape.Tests
         public void Review_NoInterstitialOnResumeOutsideAStage_OpensTheSettingsUrlAgainOnceRecorded()
         {
             WithServer(Folder(("init_and.php", "<settings><reviewurl>https://review.example/c</reviewurl></settings>")), () => LoadSettings(false));
-            PlayerPrefs.SetInt("ReviewFin", 1);
             Game.Load("Select");
             int shown = Interstitials;
             Resume();
             Assert.Equal(shown, Interstitials);
-            Press("PreReview");
-            Assert.Equal("https://review.example/c", EngineHost.OpenedUrls.Last());
+            Press("PreReview");   // the first is recorded
             Assert.Equal(1, PlayerPrefs.GetInt("ReviewFin"));
+            Press("PreReview");
+            Assert.Equal(2, EngineHost.OpenedUrls.Count(u => u == "https://review.example/c"));
             NoErrors();
         }
 

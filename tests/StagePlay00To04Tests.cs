@@ -482,5 +482,25 @@ namespace Escape.Tests
             Holds("item_case_03");
             NoErrors();
         }
+
+        [Fact]
+        public void Stage04_KanaWordsShowTheirOwnTalkAndFace()
+        {
+            Game.Load("Stage04");
+            var face = Manager.ui.chara.setting.First(c => c.tag == SelectCharacter.Smaho).chara_face;
+            Press("BtnBack");
+            // Each word shows its own line and face, closes the keyboard, gives no item.
+            foreach (string[] w in "あやかし 8 think,ゆめきち 22 trouble,かこのたい 24 talk,しゃしん 26 trouble".Split(',').Select(x => x.Split(' ')))
+            {
+                Tap("Sc02_Usemono_02");
+                foreach (char c in w[0]) Press("TextInput", c.ToString());
+                Press("TextCheck");
+                Sees("TextUp", "Usemono_01 " + w[1]);
+                Check(face.sprite2D.name == "usemono_face_" + w[2] && !((Manager04)Manager).st04_keyboard_obj_01.activeSelf, w[0]);
+                Holds("item_case_03");
+                Press("BtnBack");
+            }
+            NoErrors();
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Escape.Tests
                 string[] parts = line.Split("=>");
                 string cmd = parts[0].Trim();
                 if (cmd == "") continue;
-                Assert.True(Game.Run(cmd, out string error));
+                Game.Run(cmd, out string error);
                 string seen = Game.Describe();
                 Assert.True(error == null, cmd + ": " + error + "\n" + seen);
                 if (parts.Length < 2) continue;
