@@ -71,7 +71,7 @@ namespace Play
 
         /// <summary>
         /// Presses the button wired to a public handler: BtnManager's, the scene manager's, or another
-        /// active component's in the scene (a keyboard's TextInput, a lock's TenkeyInput, Review's PreReview).
+        /// active component's in the scene (a keyboard's TextInput, Review's PreReview).
         /// The argument is converted to the parameter's type; a GameObject parameter takes an object's name,
         /// or a number: the item slot (BtnItemSelect) or the object whose name starts with the handler's
         /// name and whose digits are that number (BtnStage 3 = "BtnStage03"). The toolbar's buttons, the
