@@ -134,6 +134,7 @@ namespace Escape.Tests
             Assert.True(OnUp("Sc00_Bag"));
             Assert.Null(Location);
             Assert.True(Game.Press("BtnTap"), Game.LastError);   // the bag's event text has a second line
+            Assert.False(((Manager01)Manager).event_block.activeSelf);   // its event_block tag lifts the block
             AudioController.Played.Clear();
             Assert.True(Game.Tap("Sc00_Bag_Close"));
             Assert.True(bag[0].activeSelf && !bag[1].activeSelf);
