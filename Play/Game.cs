@@ -473,7 +473,7 @@ namespace Play
             if (Scenes.All.TryGetValue(SceneManager.GetActiveScene().name, out var spec))
                 foreach (string f in spec.Windows)
                     if (Shown(SceneBuilder.Get(gm, f) as GameObject)) w.Add(f);
-            if (gm is Manager08 m8 && Shown(m8.select_ending) && Shown(m8.btn_ending)) w.Add("ending buttons: Ending_01 Ending_02");
+            if (gm is Manager08 m8 && Shown(m8.btn_ending)) w.Add("ending buttons: Ending_01 Ending_02");
             if (gm is SelectManager sel)
             {
                 w.Add("stages: " + string.Join(" ", sel.btn_stages.Where(Shown).Select(b => b.name.Replace("BtnStage", ""))));
