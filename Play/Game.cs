@@ -61,11 +61,24 @@ namespace Play
             Settle(7f);
         }
 
-        /// <summary>Taps the scene object of that name (GameManager.Update hit-tests it); false when there is none to tap.</summary>
+        /// <summary>
+        /// Taps the scene object of that name (GameManager.Update hit-tests it); false (LastError says why)
+        /// when there is none to tap, or while the up screen's blocker is on (a text runs, the menu or hint
+        /// window is open, an event runs), since the tap then meets the blocker.
+        /// </summary>
         public static bool Tap(string name)
         {
+            var up = Built?.Up;
+            if (up != null && up.blocker != null && up.blocker.activeInHierarchy)
+            {
+                LastError = "the screen is blocked now (a text, window or event is on); " + name + " is not tapped";
+                Settle(0f);
+                return false;
+            }
             bool hit = EngineHost.TapObject(name);
             Settle(0.5f);
+            LastError = hit ? null : EngineHost.Find(name) is GameObject g && (g.GetComponent<Collider>() != null || g.GetComponent<Collider2D>() != null)
+                ? name + " cannot be tapped now" : "nothing named " + name + " to tap here";
             return hit;
         }
 
@@ -159,8 +172,7 @@ namespace Play
             {
                 case "tap":
                     if (rest == null) error = "usage: tap NAME";
-                    else if (!Tap(rest)) error = EngineHost.Find(rest) is GameObject g && (g.GetComponent<Collider>() != null || g.GetComponent<Collider2D>() != null)
-                        ? rest + " cannot be tapped now" : "nothing named " + rest + " to tap here";
+                    else if (!Tap(rest)) error = LastError;
                     break;
                 case "press":
                     if (rest == null) { error = "usage: press HANDLER [ARG]"; break; }
@@ -182,7 +194,7 @@ namespace Play
 
         #region press helpers
 
-        /// <summary>Why the last Press did nothing (the button is not shown, or no such handler), else null.</summary>
+        /// <summary>Why the last Press or Tap did nothing (not shown, no such handler or object, the screen blocked), else null.</summary>
         public static string LastError { get; private set; }
 
         /// <summary>

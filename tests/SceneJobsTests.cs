@@ -148,6 +148,22 @@ namespace Escape.Tests
         }
 
         [Fact]
+        public void TapWhileTheEventTextRuns_IsRefused_TapAndBackGoOn()
+        {
+            Open("Stage01");
+            Assert.True(Game.Tap("Sc00_Bag"));
+            string first = Label;
+            Assert.True(Game.Run("tap Sc00_Bag_Close", out string error));
+            Assert.Equal("the screen is blocked now (a text, window or event is on); Sc00_Bag_Close is not tapped", error);
+            Assert.Equal(first, Label);
+            Assert.True(Game.Press("BtnTap"), Game.LastError);
+            Assert.NotEqual(first, Label);
+            Assert.True(Game.Press("BtnBack"), Game.LastError);
+            Assert.Equal("", Manager.up_screen.now_up);
+            NoErrors();
+        }
+
+        [Fact]
         public void J15_Text_ScrollsIn_TapCompletesAndAdvances_SkipShowsAll_LastLineGivesBack()
         {
             var first = Line("Hello there");
