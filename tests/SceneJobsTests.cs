@@ -153,7 +153,7 @@ namespace Escape.Tests
             Open("Stage01");
             Assert.True(Game.Tap("Sc00_Bag"));
             string first = Label;
-            Assert.True(Game.Run("tap Sc00_Bag_Close", out string error));
+            Game.Run("tap Sc00_Bag_Close", out string error);
             Assert.Equal("the screen is blocked now (a text, window or event is on); Sc00_Bag_Close is not tapped", error);
             Assert.Equal(first, Label);
             Assert.True(Game.Press("BtnTap"), Game.LastError);
