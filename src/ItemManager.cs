@@ -242,8 +242,7 @@ public class ItemManager : MonoBehaviour
 	{
 		for (int i = 0; i < box_state.Count; i++)
 		{
-			// This is a substring match, so "key" is also true for a slot holding "keyring".
-			if (box_state[i].Contains(item_name))
+			if (box_state[i] == item_name)
 			{
 				return true;
 			}

@@ -41,6 +41,7 @@ public class LoadXmlUtility
             }
         }
 
+        IsLoadComplete = false;
         if(doc == null) {
             doc = new XmlDocument();
             // A null resolver keeps the parser from fetching external DTDs or entities.
@@ -66,6 +67,7 @@ public class LoadXmlUtility
                 XMLDebug.LogError("File Not Found");
             }
         }
+        IsLoadComplete = true;
         yield return null;
     }
     public static IEnumerator ILoad()

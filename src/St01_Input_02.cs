@@ -30,7 +30,7 @@ public class St01_Input_02 : MonoBehaviour
         }
         else
         {
-			if(input_cnt <= input_max)
+			if(input_cnt < input_max)
 			{
 				input_cnt++;
 				input_text += num;

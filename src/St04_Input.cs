@@ -31,7 +31,7 @@ public class St04_Input : MonoBehaviour
         if (num != 100 && num != 101)
         {
             //入力文字数が最大入力以内なら
-            if (input_cnt <= input_max)
+            if (input_cnt < input_max)
             {
                 input_cnt += 1;
                 // The value is appended as decimal text, so a value of 10 or more adds several

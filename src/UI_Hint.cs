@@ -39,8 +39,8 @@ public class UI_Hint : MonoBehaviour {
 		// purchased, so ad events are subscribed.
 		if(PlayerPrefs.GetString("Purchase", "Faild") != "Success"){
 			AdInterstitial.Instance.MovieDispose();
-			// The handler is added on each Init call with no matching removal here, so repeated
-			// Init calls subscribe it more than once.
+			// Removed first, so repeated Init calls subscribe it once.
+			AdInterstitial.OnMovieEvent -= MovieAdsEvents;
 			AdInterstitial.OnMovieEvent += MovieAdsEvents;
 		}
 		else
@@ -48,6 +48,15 @@ public class UI_Hint : MonoBehaviour {
 			// A purchase unlocks the answer tabs for the current stage without an ad.
 			PlayerPrefs.SetString("Hint"+SingletonMonoBehaviour<GameManager>.Instance.stage_num, "unlock");
 		}
+	}
+
+	/// <summary>
+	/// A destroyed hint window no longer takes the static ad event.
+	/// </summary>
+
+	void OnDestroy()
+	{
+		AdInterstitial.OnMovieEvent -= MovieAdsEvents;
 	}
 
 	/// <summary>

@@ -63,8 +63,10 @@ public class UI_Text : MonoBehaviour {
 		string rebuild_text = TextRebuild(text_event.parameters[text_num], true);
 		label.text = string.Empty;
 		text_completed = false;
-		// Throws if coroutine is still null because no scroll has started yet.
-		StopCoroutine(coroutine);
+		if (coroutine != null)
+		{
+			StopCoroutine(coroutine);
+		}
 		label.text = rebuild_text;
 		text_completed = true;
 	}
@@ -74,7 +76,10 @@ public class UI_Text : MonoBehaviour {
 	 ***/
 	public void StopScroll()
 	{
-		StopCoroutine(coroutine);
+		if (coroutine != null)
+		{
+			StopCoroutine(coroutine);
+		}
 	}
 
 	public List<string> GetGimmicTag(TextParameter param)
@@ -167,10 +172,9 @@ public class UI_Text : MonoBehaviour {
 		float wait_time = default_wait;
 		for (int i = 0; i < scroll_text.Length; i++) {
 			if(text_completed){break;}
-			if(scroll_text[i] == '['){
+			// A "[" with no "]" after it is plain text.
+			if(scroll_text[i] == '[' && scroll_text.IndexOf("]", i) != -1){
 				string bracket = scroll_text.Remove(0, i);
-				// Assumes a "]" after each "["; without one, IndexOf gives -1 and the Substring
-				// length is 0.
 				string request_text = bracket.Substring(0, bracket.IndexOf("]") + 1);
 				i += request_text.Length - 1;
 				if(request_text.Contains("[w")){

@@ -65,8 +65,6 @@ public class UnityPhysicsTrigger : MonoBehaviour
 
         for (int i = 0; i < target.Count; i++)
         {
-            // object_name is cleared by any exit, so after another body leaves, Stay_Event stops
-            // even while this target is still touching.
             if (obj.transform.name == target[i].transform.name && object_name != string.Empty)
             {
                 Stay_Event.Invoke();
@@ -113,8 +111,7 @@ public class UnityPhysicsTrigger : MonoBehaviour
     /// <param name="obj"></param>
     void OnTriggerStay(Collider obj)
     {
-        // Unlike OnCollisionStay, object_name is not refreshed here; it stays empty after any
-        // trigger exit until the next trigger enter.
+        object_name = obj.transform.name;
         for (int i = 0; i < target.Count; i++)
         {
             if (obj.transform.name == target[i].transform.name && object_name != string.Empty)

@@ -44,9 +44,8 @@ public class VideoController : MonoBehaviour
 
 		if (isplaying)
 		{
-            // Exact float equality: playback only stops when time lands exactly on 0 or the clip
-            // length.
-            if(unity_video.time == 0 || unity_video.time == unity_video.clip.length)
+            // Playback stops once time reaches 0 or the clip length.
+            if(unity_video.time <= 0 || unity_video.time >= unity_video.clip.length)
 			{
 				isplaying = false;
 				play_mode = "stop";

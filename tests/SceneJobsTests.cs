@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Play;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -489,12 +490,15 @@ namespace Escape.Tests
         [InlineData("cat and the cat", "[ff0000]", "cat/the cat", "cat and the [c][ff0000]cat[-][/c]", false)]
         [InlineData("ab here cd", "[w0.5]", "here", "ab here cd", true)]
         [InlineData("one\ntwo\nthree", null, null, "one\ntwo\nthree", false)]
+        [InlineData("a [b", null, null, "a [b", false)]
         public void TextTags_RebuildAndSplit_ScrollAndSkipShowTheSameText(string text, string code, string target, string shown, bool slow)
         {
             var line = Line(text);
             if (code != null) line.tags.Add(new TextTag { tag_code = code, target = target });
             Content("Intro", line);
-            Game.Load("Stage01");
+            var load = new Thread(() => Game.Load("Stage01")) { IsBackground = true };
+            load.Start();
+            Assert.True(load.Join(60000), "the scroll hangs");
             Assert.Equal(shown, Label);   // scrolled in
             Manager.TextSkip();
             Assert.Equal(shown, Label);   // shown at once

@@ -350,9 +350,9 @@ namespace Escape.Tests
                 dl.Init(1, "missing");
                 Game.Wait(0.1f);
                 Assert.Equal("line one\nline two", dl.GetData("hint"));
-                dl.Init(1, "b");                       // no ＝: "None" under the stage's own hint key
+                dl.Init(1, "b");                       // no ＝: the stage's loaded hint stays
                 Game.Wait(0.1f);
-                Assert.Equal("None", dl.GetData("hint"));
+                Assert.Equal("line one\nline two", dl.GetData("hint"));
                 Assert.Equal("None", dl.GetData("hint", 7));
             });
             NoErrors();

@@ -77,7 +77,7 @@ namespace EscapeSystem
                 var tmpkey = key.ToString();
                 var tmpval = "None";
                 // Split on the full-width '＝'; text after a second one is dropped. A chunk without
-                // it stores "None" under hint_NN for the current stage.
+                // it adds "None" under hint_NN for the current stage, but never over a loaded hint.
                 var lines = datastrs[i].Split('＝');
                 if(lines != null && lines.Length >= 2) {
                     tmpkey = lines[0].Replace("\r", string.Empty).Replace("\n", string.Empty);
@@ -88,7 +88,7 @@ namespace EscapeSystem
                 if(!datas.ContainsKey(tmpkey)) {
                     datas.Add(tmpkey, tmpval);
                 }
-                else {
+                else if(lines.Length >= 2) {
                     datas[tmpkey] = tmpval;
                 }
             }

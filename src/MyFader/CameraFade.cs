@@ -194,9 +194,6 @@ namespace MyFader
             while(diff <= interval) {
                 diff = Time.timeSinceLevelLoad - starttime;
                 Alpha = Mathf.Lerp(alpha_start, alpha_end, diff / interval);
-                // Lerping from last frame's value eases the curve: with interval 1 from 0 to 1,
-                // Alpha is 0.5 at 0.5 s, then Lerp(0.5, 1, 0.75) = 0.875 at 0.75 s.
-                alpha_start = Alpha;
                 loading_label.color.SetColor(Alpha);
                 yield return null;
             }
