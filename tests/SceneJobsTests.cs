@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Escape.Tests
 {
-    /// <summary>J1-J3 (Opening, Select, Result), J13-J17 (moves, views, text, items, menu) and the rules under them.</summary>
+    /// <summary>Opening, Select and Result, the moves, views, text, items and menu of a stage, and the rules under them.</summary>
     public class SceneJobsTests : GameTest
     {
         static UI_Toolbar Tool { get { return Manager.ui.tool; } }
@@ -59,7 +59,7 @@ namespace Escape.Tests
         #region jobs
 
         [Fact]
-        public void J1_Opening_FadesIn_PlaysTitleAndText_BackLoadsStage01()
+        public void Opening_FadesIn_PlaysTitleAndText_BackLoadsStage01()
         {
             Game.Load("Opening");
             string seen = Game.Describe();
@@ -74,7 +74,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J2_Select_ClearedStagesShowBadgeAndNextButton_StageButtonLoadsStage()
+        public void Select_ClearedStagesShowBadgeAndNextButton_StageButtonLoadsStage()
         {
             PlayerPrefs.SetString("ClearStage1", "Clear");
             Game.Load("Select");
@@ -90,7 +90,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J3_Result_ShowsResultsWithEndingMusic_PanelsOpenAndClose()
+        public void Result_ShowsResultsWithEndingMusic_PanelsOpenAndClose()
         {
             Game.Load("Result");
             var e = (EndingManager)Manager;
@@ -109,7 +109,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J13_Move_LeftAndRight_LabelAndButtonsFollow()
+        public void Move_LeftAndRight_LabelAndButtonsFollow()
         {
             Open("Stage04");
             Assert.Equal("Screen 2", Location);
@@ -126,7 +126,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J14_CloseUp_TapOpensView_BagOpens_BackPutsItBack()
+        public void CloseUp_TapOpensView_BagOpens_BackPutsItBack()
         {
             Open("Stage01");
             var bag = Manager.up_screen.sc00_bag_open;
@@ -165,7 +165,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J15_Text_ScrollsIn_TapCompletesAndAdvances_SkipShowsAll_LastLineGivesBack()
+        public void Text_ScrollsIn_TapCompletesAndAdvances_SkipShowsAll_LastLineGivesBack()
         {
             var first = Line("Hello there");
             first.character = SelectCharacter.Kasa;
@@ -203,7 +203,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J16_Items_PickUp_SelectTwiceZooms_UseConsumes()
+        public void Items_PickUp_SelectTwiceZooms_UseConsumes()
         {
             Open("Stage01");
             var items = Manager.item;
@@ -240,7 +240,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J17_Menu_ShowsWithRectangle_BlocksScreens_CloseRestores()
+        public void Menu_ShowsWithRectangle_BlocksScreens_CloseRestores()
         {
             Open("Stage09");
             Assert.True(Game.Press("BtnMenuShow"), Game.LastError);

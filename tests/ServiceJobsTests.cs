@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Escape.Tests
 {
-    /// <summary>Hints, the store, stage clear, ads, links, settings and the house-ad panel (J18-J24), and their rules.</summary>
+    /// <summary>Hints, the store, stage clear, ads, links, settings and the house-ad panel, and their rules.</summary>
     public class ServiceJobsTests : GameTest, IDisposable
     {
         const string ServerVar = "ESCAPE_SERVER_URL";
@@ -106,7 +106,7 @@ namespace Escape.Tests
         #region jobs
 
         [Fact]
-        public void J18_HintsAreDownloadedAndAVideoUnlocksTheLockedTabsUntilTheNextStageStart()
+        public void HintsAreDownloadedAndAVideoUnlocksTheLockedTabsUntilTheNextStageStart()
         {
             StartStage();
             var hint = Manager.ui.hint;
@@ -141,7 +141,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J19_RemoveAdsFailsUnpaidThenAPaidPurchaseRemovesAdsAndIsHonouredAtTheNextStage()
+        public void RemoveAdsFailsUnpaidThenAPaidPurchaseRemovesAdsAndIsHonouredAtTheNextStage()
         {
             StartStage();
             var ui = Manager.ui;
@@ -179,7 +179,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J20_StageClearSavesPostsShowsTheClearScreenThenShareAndNextLoadsTheNextStage()
+        public void StageClearSavesPostsShowsTheClearScreenThenShareAndNextLoadsTheNextStage()
         {
             StartStage();
             Manager.ItemGet("item_usemono_01");
@@ -206,7 +206,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J21_BannersAndRectanglesFollowTheScreensAndTheInterstitialShowsOnResume()
+        public void BannersAndRectanglesFollowTheScreensAndTheInterstitialShowsOnResume()
         {
             Game.Load("Stage01");
             Assert.Equal("上段バナー,下段バナーUP", Ads);   // the opening text's view
@@ -231,7 +231,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J22_EachLinkOpensItsUrlAndExcludesTheNextInterstitial()
+        public void EachLinkOpensItsUrlAndExcludesTheNextInterstitial()
         {
             StartStage();
             var expected = new Dictionary<string, string>
@@ -260,7 +260,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J23_SettingsXmlSetsTheValuesAndACheckedFetchWithinAMinuteIsSkipped()
+        public void SettingsXmlSetsTheValuesAndACheckedFetchWithinAMinuteIsSkipped()
         {
             string xml = "<settings><reviewurl>{0}</reviewurl><game><tool_top>{1}</tool_top><tool_bottom>3</tool_bottom>"
                 + "<tool_bottom_ipad>4</tool_bottom_ipad><hint_mode>{1}</hint_mode></game></settings>";
@@ -308,7 +308,7 @@ namespace Escape.Tests
         }
 
         [Fact]
-        public void J24_HousePanelLoadsItsPageInTheSpriteBoxAndShowsAndCloses()
+        public void HousePanelLoadsItsPageInTheSpriteBoxAndShowsAndCloses()
         {
             var panel = HousePanel();
             var web = panel.GetComponent<WebViewObject>();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Escape.Tests
 {
-    /// <summary>Stages 00, 01, 02 and 04 played as a player would, through the start's builders (J4-J7), and their locks' wrong answers.</summary>
+    /// <summary>Stages 00, 01, 02 and 04 played as a player would, through the start's builders, and their locks' wrong answers.</summary>
     public class StagePlay00To04Tests : GameTest
     {
         #region helpers

@@ -7,7 +7,7 @@ using Xunit;
 namespace Escape.Tests
 {
     /// <summary>
-    /// Stages 05, 06 and 07 played as a player plays them (J8, J9, J10), each from its start to the clear
+    /// Stages 05, 06 and 07 played as a player plays them, each from its start to the clear
     /// screen, and each stage's wrong answer on its lock or keyboard with the way back from it.
     /// </summary>
     public class StagePlay05To07Tests : GameTest
@@ -102,7 +102,7 @@ namespace Escape.Tests
                 tap St07_Input => view: St07_Input");
         }
 
-        [Fact] // J8
+        [Fact]
         public void Stage05_PlaysFromStartToClear()
         {
             LoadStage05();
@@ -161,7 +161,7 @@ namespace Escape.Tests
             Cleared(5);
         }
 
-        [Fact] // J8: a wrong case code holds the pressed keys, then releases them all with a message; the right code still opens it
+        [Fact] // a wrong case code holds the pressed keys, then releases them all with a message; the right code still opens it
         public void Stage05_WrongCaseCode_ReleasesKeysAndTellsThePlayer()
         {
             LoadStage05();
@@ -184,7 +184,7 @@ namespace Escape.Tests
             NoErrors();
         }
 
-        [Fact] // J9
+        [Fact]
         public void Stage06_PlaysFromStartToClearThroughInterlude()
         {
             LoadStage06();
@@ -220,7 +220,7 @@ namespace Escape.Tests
             Cleared(6);
         }
 
-        [Fact] // J9: a wrong ticket word closes the keyboard with a message and gives the buttons back; the ticket can be tried again
+        [Fact] // a wrong ticket word closes the keyboard with a message and gives the buttons back; the ticket can be tried again
         public void Stage06_WrongTicketWord_ClosesKeyboardWithMessage()
         {
             LoadStage06();
@@ -236,7 +236,7 @@ namespace Escape.Tests
             NoErrors();
         }
 
-        [Fact] // J10
+        [Fact]
         public void Stage07_PlaysFromStartToClear()
         {
             LoadStage07();
@@ -279,7 +279,7 @@ namespace Escape.Tests
             Cleared(7);
         }
 
-        [Fact] // J10: flags in the wrong order light their lamps; the check gives every flag back, puts the lamps out and frees the slots
+        [Fact] // flags in the wrong order light their lamps; the check gives every flag back, puts the lamps out and frees the slots
         public void Stage07_WrongFlagOrder_GivesFlagsBack()
         {
             LoadStage07();

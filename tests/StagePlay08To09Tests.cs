@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Escape.Tests
 {
-    /// <summary>J11 and J12: Stage08 and Stage09 played as a player, and their locks' failure paths.</summary>
+    /// <summary>Stage08 and Stage09 played as a player, and their locks' failure paths.</summary>
     public class StagePlay08To09Tests : GameTest
     {
         static string Text => Manager.ui.text.text_labels.text;
