@@ -13,7 +13,6 @@ public class FadeImage : Graphic, IFade
     {
         enabled = true;
         material.SetFloat("_Range", 1 - range);
-        var mask = GetComponent<Mask>();
         if(range == 0) {
             enabled = false;
         }

@@ -438,7 +438,6 @@ public class GameManager
         //情報を設定
         UILabel label = ui.text.text_labels;
         SelectCharacter chara = text_event.parameters [text_num].character;
-        int pos = text_event.parameters [text_num].text_position;
         SelectSituation situ = text_event.parameters [text_num].situation;
         Color text_color = text_event.parameters [text_num].text_color;
         // The entry after text_num is always read, so every event's parameter list must end with
@@ -503,9 +502,7 @@ public class GameManager
     /// <param name="select_chara">Select chara.</param>
     private void TextCharacter(SelectCharacter select_chara, SelectSituation select_situ)
     {
-        string chara_name = "";
-
-        chara_name = select_chara.ToString ();
+        string chara_name = select_chara.ToString ();
 
         if (ui.chara.name_text != null) {
             ui.chara.name_text.Change (chara_name);

@@ -47,8 +47,7 @@ public class LoadXmlUtility
             // A null resolver keeps the parser from fetching external DTDs or entities.
             doc.XmlResolver = null;
         }
-        string xmlurl = string.Empty;
-        xmlurl = "init_and.php";
+        string xmlurl = "init_and.php";
         string XMLFilePath = XMLExtension.StringBuild(ServerExamination.BaseURL, xmlurl, "?version=", "103");
         XMLDebug.Log("XMLFilePath------------>" + XMLFilePath);
         using(var www = new WWW(XMLFilePath)) {

@@ -147,9 +147,7 @@ public class NGUIActPackage : MonoBehaviour
 
     private string GetAccessURL()
     {
-       string activity_device_id = string.Empty;
-
-       activity_device_id = "10250";
+       string activity_device_id = "10250";
        string url = PublicMethod.StringBuild( 
                                           ServerExamination.BaseURL.TrimEnd('/').Replace("usemono2",string.Empty),
                                          "api/escape/actpackage.php",

@@ -103,10 +103,8 @@ public class St02_Input_02 : MonoBehaviour
 
     private void ToggleElement(int num)
     {
-        {
-            SpriteController change = input_objs[num].GetComponent<SpriteController>();
-            change.ChangeNum(input_num[num]);
-        }
+        SpriteController change = input_objs[num].GetComponent<SpriteController>();
+        change.ChangeNum(input_num[num]);
     }
 
     public void ToggleCheck()

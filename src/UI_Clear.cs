@@ -22,12 +22,9 @@ public class UI_Clear : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		int chap = (SingletonMonoBehaviour<GameManager>.Instance.stage_num / 10) % 10;
-		int stage = SingletonMonoBehaviour<GameManager>.Instance.stage_num % 10;
-
 		// The base starts as transparent black and the button as transparent white, so the tweens
 		// fade them in from nothing.
-		bases.GetComponent<UI2DSprite>().color = new Color(0, 0, 0, 0);
+		bases.GetComponent<UI2DSprite>().color = Color.clear;
 		btn_clear.GetComponent<UI2DSprite>().color = new Color(1, 1, 1, 0);
 	}
 
@@ -76,8 +73,6 @@ public class UI_Clear : MonoBehaviour
 		float min = PlayerPrefs.GetFloat("fade_min", 1.4f);
 		float max = PlayerPrefs.GetFloat("fade_max", 2f);
 
-		TweenAlpha clear_base = bases.GetComponent<TweenAlpha>();
-		TweenAlpha clear_tween = btn_clear.GetComponent<TweenAlpha>();
 		TweenPosition _left = deco_left.GetComponent<TweenPosition>();
 		TweenPosition _right = deco_right.GetComponent<TweenPosition>();
 
@@ -122,8 +117,6 @@ public class UI_Clear : MonoBehaviour
 		float min = PlayerPrefs.GetFloat("fade_min", 1.4f);
 		float max = PlayerPrefs.GetFloat("fade_max", 2f);
 
-		TweenAlpha clear_base = bases.GetComponent<TweenAlpha>();
-		TweenAlpha clear_tween = btn_clear.GetComponent<TweenAlpha>();
 		TweenPosition _left = deco_left.GetComponent<TweenPosition>();
 		TweenPosition _right = deco_right.GetComponent<TweenPosition>();
 

@@ -18,9 +18,7 @@ public class UI_Joint : MonoBehaviour {
 
 	public void Init()
 	{
-		// num_100 holds the tens digit but is not used; only the ones digit picks the sprite, e.g.
-		// stage 12 gives "stage_num_02".
-		int num_100 = SingletonMonoBehaviour<GameManager>.Instance.stage_num / 10 % 10;
+		// Only the ones digit picks the sprite, e.g. stage 12 gives "stage_num_02".
 		int num_1 = SingletonMonoBehaviour<GameManager>.Instance.stage_num % 10;
 		// A negative stage_num yields a negative remainder, e.g. -1 gives "stage_num_0-1".
 		st_num_01.spriteName = "stage_num_0" + num_1;

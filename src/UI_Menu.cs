@@ -20,9 +20,7 @@ public class UI_Menu : MonoBehaviour {
 
 	public void Init()
 	{
-		// Same digit split as UI_Joint: stage 27 gives num_100 = 2 and the sprite "stage_num_07";
-		// the tens digit is not shown.
-		int num_100 = SingletonMonoBehaviour<GameManager>.Instance.stage_num / 10 % 10;
+		// Same as UI_Joint: only the ones digit is shown, so stage 27 gives the sprite "stage_num_07".
 		int num_1 = SingletonMonoBehaviour<GameManager>.Instance.stage_num % 10;
 		st_num_01.spriteName = "stage_num_0" + num_1;
 	}

@@ -57,8 +57,6 @@ public class UI_Text : MonoBehaviour {
 	 ***/
 	public void TextSkipShow(UILabel label, TextEvent text_event, int text_num)
 	{
-		List<string> temp_text = new List<string>();
-		
 		// Skip mode drops wait tags and keeps colour tags, so the full text shows at once.
 		string rebuild_text = TextRebuild(text_event.parameters[text_num], true);
 		label.text = string.Empty;
@@ -135,7 +133,6 @@ public class UI_Text : MonoBehaviour {
 			else if(param.tags [i].tag_code.Contains ("[")) {
 				string temp_change_tag = tag_split_head.Insert (0, "[c]"+param.tags [i].tag_code);
 				temp_change_tag = temp_change_tag.Insert (temp_change_tag.Length, "[-][/c]");
-				string temp_origin = tag_split_foot.Replace(tag_split_head, temp_change_tag);
 				replace_tag.Add(tag_split_foot);
 				replaced_tags.Add(tag_split_foot.Replace(tag_split_head, temp_change_tag));
 			}

@@ -76,8 +76,6 @@ public class UI_Toolbar : MonoBehaviour {
 		int setting_tool_bottom = Act.ActData.GetInt("tool_bottom");
 		UI2DSprite top_ui2d = top.obj.GetComponent<UI2DSprite>();
 		UI2DSprite bottom_ui2d = bottom.obj.GetComponent<UI2DSprite>();
-		UI2DSprite move_ui2d = move.obj.GetComponent<UI2DSprite>();
-		UI2DSprite action_ui2d = action.obj.GetComponent<UI2DSprite>();
 
 		// Stage -1 starts from fixed positions; the terminal branches below overwrite these for
 		// smartphone and Android tablet.
@@ -209,8 +207,6 @@ public class UI_Toolbar : MonoBehaviour {
 
 		UI2DSprite top_ui2d = top.obj.GetComponent<UI2DSprite>();
 		UI2DSprite bottom_ui2d = bottom.obj.GetComponent<UI2DSprite>();
-		UI2DSprite move_ui2d = move.obj.GetComponent<UI2DSprite>();
-		UI2DSprite action_ui2d = action.obj.GetComponent<UI2DSprite>();
 
 		// Restores the zero-offset layout and ignores saved toolbar offsets.
 		top_ui2d.topAnchor.absolute = 0;
