@@ -33,8 +33,8 @@ public class DragMoveObject : MonoBehaviour
 	
 	void OnMouseUp()
 	{
-		screen_point = new Vector3(0, 0, 0);
-		offset = new Vector3(0, 0, 0);
+		screen_point = Vector3.zero;
+		offset = Vector3.zero;
 	}
 	
 	void OnMouseDrag()

@@ -161,7 +161,7 @@ public class UI_Character : MonoBehaviour
 			return;
 		}
 		// 喋っているキャラの色を変更できるようにする
-		chara_sprt.color = new Color(1f, 1f, 1f, 1f);
+		chara_sprt.color = Color.white;
 	}
 
 	/// <summary>
