@@ -32,10 +32,6 @@ public class EndingManager : GameManager
 
     public GameObject credit_obj;
 
-    public EndingManager() : base()
-    {
-    }
-
     protected override void Awake()
     {
         base.Awake();
@@ -56,15 +52,15 @@ public class EndingManager : GameManager
 
     protected override void Gimmic(Transform obj3d = null, Transform obj2d = null)
     {
-        string empty = string.Empty;
-        string str = string.Empty;
+        string name3d = string.Empty;
+        string name2d = string.Empty;
         if (obj3d != null)
         {
-            empty = obj3d.name;
+            name3d = obj3d.name;
         }
         if (obj2d != null)
         {
-            str = obj2d.name;
+            name2d = obj2d.name;
         }
     }
 

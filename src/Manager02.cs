@@ -89,14 +89,14 @@ public class Manager02 : GameManager
 	{
 		//各ステージのギミック（変化するものなど）
 		base.Gimmic(obj3d, obj2d);
-		string text_num_key = string.Empty;
-		string usemono = string.Empty;
+		string name3d = string.Empty;
+		string name2d = string.Empty;
 
 		//タップしたオブジェクトごとに処理をする
 		if (obj3d != null)
 		{
-			text_num_key = obj3d.name;
-            switch (text_num_key)
+			name3d = obj3d.name;
+            switch (name3d)
 			{
 			case "Move":
 				break;
@@ -166,8 +166,8 @@ public class Manager02 : GameManager
 
 		if (obj2d != null)
 		{
-			usemono = obj2d.name;
-			switch (usemono)
+			name2d = obj2d.name;
+			switch (name2d)
 			{
 			}
 		}
@@ -401,7 +401,7 @@ public class Manager02 : GameManager
             st02_input_btns[num].GetComponent<SpriteRenderer>().enabled = true;
             st02_input_btns[num].GetComponent<Collider>().enabled = false;
             st02_input_01.ToggleInput(num, 2);
-            TextClose(); ;
+            TextClose();
         }
         else if (item.item_state.Contains("item_coin_04") == true)
         {

@@ -131,7 +131,7 @@ public class SetItem : MonoBehaviour
 
     public void ToggleCheck()
     {
-        string loginer = string.Empty;
+        string check_txt = string.Empty;
         // Once solved, further checks do nothing, so clear fires only once.
         if (clear_flg)
         {
@@ -142,13 +142,13 @@ public class SetItem : MonoBehaviour
         {
             // Values are joined as digits, for example {1,0,2,3} gives "1023"; values of 10 or
             // more run into each other, so {12,3} and {1,23} both give "123".
-            loginer = loginer + input_num[i];
+            check_txt = check_txt + input_num[i];
         }
 
         // Any one entry in answer_text is accepted.
         for (int i = 0; i < answer_text.Length; i++)
         {
-            if (loginer == answer_text[i])
+            if (check_txt == answer_text[i])
             {
                 for (int j = 0; j < input_objs.Length; j++)
                 {

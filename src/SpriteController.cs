@@ -11,21 +11,21 @@ public class SpriteController : MonoBehaviour {
 	[SerializeField]
 	private SpriteRenderer unity_sprite;
 	public List<Sprite> sprites; 
-	private List<string> name = new List<string>();
+	private List<string> sprite_names = new List<string>();
 
 	void Awake()
 	{
-		// Names are cached once; sprites added after Awake are not in name, so the lookup loops
-		// can index past it.
+		// Names are cached once; sprites added after Awake are not in sprite_names, so the lookup
+		// loops can index past it.
 		for(int i = 0; i < sprites.Count; i++){
-			name.Add(sprites[i].name);
+			sprite_names.Add(sprites[i].name);
 		}
 	}
 
 	public void Change(string sprite_name)
 	{
 		for(int i = 0; i < sprites.Count; i++){
-			if(name[i] == sprite_name){
+			if(sprite_names[i] == sprite_name){
 				unity_sprite.sprite = sprites[i];
 				return;
 			}
@@ -47,7 +47,7 @@ public class SpriteController : MonoBehaviour {
 	public int GetNowSpriteNum()
 	{
 		for (int count = 0; count < sprites.Count; count++) {
-			if(name[count] == unity_sprite.sprite.name){
+			if(sprite_names[count] == unity_sprite.sprite.name){
 				return count;
 			}
 		}
@@ -58,7 +58,7 @@ public class SpriteController : MonoBehaviour {
 	public int SpriteCheck(string sprite_name)
 	{
 		for(int i = 0; i < sprites.Count; i++){
-			if(name[i] == sprite_name){
+			if(sprite_names[i] == sprite_name){
 				// Returns 0 when found and -1 when not, not the index.
 				return 0;
 			}

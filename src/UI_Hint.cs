@@ -122,7 +122,7 @@ public class UI_Hint : MonoBehaviour {
 			if(Act.ActData.GetInt("hint_mode") == 0){
 				MovieAds();
 				// Audio is paused one frame later, after the ad show has been requested.
-				StartCoroutine(TestScript_AdsStart());
+				StartCoroutine(MovieStartPause());
 			}
 			else{
 				MovieAds();
@@ -130,7 +130,7 @@ public class UI_Hint : MonoBehaviour {
 				// With a nonzero hint_mode the answer unlocks as soon as the ad starts, not only
 				// on its finish or close event.
 				AnswerActive();
-				StartCoroutine(TestScript_AdsStart());
+				StartCoroutine(MovieStartPause());
 			}
 		}
 		else{
@@ -235,7 +235,7 @@ public class UI_Hint : MonoBehaviour {
 					AdInterstitial.IsExclusion = true;
 				} else {
 					AnswerActive ();
-					StartCoroutine (TestScript_N ());
+					StartCoroutine (MovieNoneUnpause ());
 				}
 			}
 		}
@@ -250,11 +250,11 @@ public class UI_Hint : MonoBehaviour {
 		switch(state) {
 		case AdExtension.MovieState.FINISH:
 			AnswerActive ();
-			StartCoroutine (TestScript_F ());
+			StartCoroutine (MovieFinishUnpause ());
 			break;
 		case AdExtension.MovieState.CLOSE:
 			AnswerActive ();
-			StartCoroutine (TestScript_C ());
+			StartCoroutine (MovieCloseUnpause ());
 			break;
 		}
 	}
@@ -298,11 +298,11 @@ public class UI_Hint : MonoBehaviour {
 	/// 見終わった場合のコールチン
 	/// </summary>
 
-	IEnumerator TestScript_F()
+	IEnumerator MovieFinishUnpause()
 	{
 		yield return null;
 		// Audio resumes one frame after the ad event, balancing the pause done in
-		// TestScript_AdsStart.
+		// MovieStartPause.
 		AudioController.UnpauseAll(0);
 	}
 
@@ -310,7 +310,7 @@ public class UI_Hint : MonoBehaviour {
 	/// 終了した場合のコールチン
 	/// </summary>
 
-	IEnumerator TestScript_C()
+	IEnumerator MovieCloseUnpause()
 	{
 		yield return null;
 		AudioController.UnpauseAll(0);
@@ -320,7 +320,7 @@ public class UI_Hint : MonoBehaviour {
 	/// 広告が見れない場合のコールチン
 	/// </summary>
 
-	IEnumerator TestScript_N()
+	IEnumerator MovieNoneUnpause()
 	{
 		yield return null;
 		AudioController.UnpauseAll(0);
@@ -330,7 +330,7 @@ public class UI_Hint : MonoBehaviour {
 	/// 広告が流れたのでSEをとめる
 	/// </summary>
 
-	IEnumerator TestScript_AdsStart()
+	IEnumerator MovieStartPause()
 	{
 		yield return null;
 		AudioController.PauseAll(0);

@@ -11,21 +11,21 @@ public class UI_SpriteController : MonoBehaviour {
 	[SerializeField]
 	private UI2DSprite unity_sprite;
 	public List<Sprite> sprites; 
-	private List<string> name = new List<string>();
+	private List<string> sprite_names = new List<string>();
 	
 	void Awake()
 	{
-		// Names are cached once; sprites added later are missing from name and the lookup loops
-		// can read past its end.
+		// Names are cached once; sprites added later are missing from sprite_names and the lookup
+		// loops can read past its end.
 		for(int i = 0; i < sprites.Count; i++){
-			name.Add(sprites[i].name);
+			sprite_names.Add(sprites[i].name);
 		}
 	}
 	
 	public void Change(string sprite_name)
 	{
 		for(int i = 0; i < sprites.Count; i++){
-			if(name[i] == sprite_name){
+			if(sprite_names[i] == sprite_name){
 				unity_sprite.sprite2D = sprites[i];
 				return;
 			}
@@ -47,7 +47,7 @@ public class UI_SpriteController : MonoBehaviour {
 	public int GetNowSpriteNum()
 	{
 		for (int count = 0; count < sprites.Count; count++) {
-			if(name[count] == unity_sprite.sprite2D.name){
+			if(sprite_names[count] == unity_sprite.sprite2D.name){
 				return count;
 			}
 		}
@@ -58,7 +58,7 @@ public class UI_SpriteController : MonoBehaviour {
 	public int SpriteCheck(string sprite_name)
 	{
 		for(int i = 0; i < sprites.Count; i++){
-			if(name[i] == sprite_name){
+			if(sprite_names[i] == sprite_name){
 				// Returns 0 when found and -1 when not, not the index.
 				return 0;
 			}

@@ -78,17 +78,17 @@ namespace EscapeSystem
                 var tmpval = "None";
                 // Split on the full-width '＝'; text after a second one is dropped. A chunk without
                 // it adds "None" under hint_NN for the current stage, but never over a loaded hint.
-                var lines = datastrs[i].Split('＝');
-                if(lines != null && lines.Length >= 2) {
-                    tmpkey = lines[0].Replace("\r", string.Empty).Replace("\n", string.Empty);
-                    tmpval = lines[1].TrimEnd('\n');
+                var parts = datastrs[i].Split('＝');
+                if(parts != null && parts.Length >= 2) {
+                    tmpkey = parts[0].Replace("\r", string.Empty).Replace("\n", string.Empty);
+                    tmpval = parts[1].TrimEnd('\n');
                     // The literal text "0x0A" in a hint stands for a line break.
                     tmpval = tmpval.Replace("0x0A", "\n");
                 }
                 if(!datas.ContainsKey(tmpkey)) {
                     datas.Add(tmpkey, tmpval);
                 }
-                else if(lines.Length >= 2) {
+                else if(parts.Length >= 2) {
                     datas[tmpkey] = tmpval;
                 }
             }
