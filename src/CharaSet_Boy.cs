@@ -11,10 +11,6 @@ public class CharaSet_Boy : MonoBehaviour
     public UI_SpriteController mouth_parts;
     public GameObject[] emo_parts;
 
-    public CharaSet_Boy()
-    {
-    }
-
     /// <summary>
     /// All overlays in emo_parts are switched off first, so one from the previous face never
     /// carries over. A null or unmatched face clears the overlays but keeps the current eyes and
@@ -22,12 +18,11 @@ public class CharaSet_Boy : MonoBehaviour
     /// </summary>
     public void ChangeFace(string face)
     {
-        int a = 0;
-        while (a < emo_parts.Length)
+        int i = 0;
+        while (i < emo_parts.Length)
         {
-            emo_parts[a].SetActive(false);
-            int num = a + 1;
-            a = num;
+            emo_parts[i].SetActive(false);
+            i++;
         }
         if (face != null)
         {

@@ -11,10 +11,6 @@ public class CharaSet_Man_01 : MonoBehaviour
     public UI_SpriteController body_parts;
     public GameObject[] emo_parts;
 
-    public CharaSet_Man_01()
-    {
-    }
-
     /// <summary>
     /// All overlays are switched off before the switch, so each face shows only the overlays it
     /// activates itself. A null or unmatched face clears the overlays and keeps the current eyes
@@ -22,12 +18,11 @@ public class CharaSet_Man_01 : MonoBehaviour
     /// </summary>
     public void ChangeFace(string face)
     {
-        int a = 0;
-        while (a < emo_parts.Length)
+        int i = 0;
+        while (i < emo_parts.Length)
         {
-            emo_parts[a].SetActive(false);
-            int num = a + 1;
-            a = num;
+            emo_parts[i].SetActive(false);
+            i++;
         }
         if (face != null)
         {

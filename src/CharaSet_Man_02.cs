@@ -11,22 +11,17 @@ public class CharaSet_Man_02 : MonoBehaviour
     public UI_SpriteController mouth_parts;
     public GameObject[] emo_parts;
 
-    public CharaSet_Man_02()
-    {
-    }
-
     /// <summary>
     /// Every overlay is reset before the switch, so overlays never accumulate across calls. A null
     /// or unknown face only clears them and keeps the current eyes and mouth.
     /// </summary>
     public void ChangeFace(string face)
     {
-        int a = 0;
-        while (a < emo_parts.Length)
+        int i = 0;
+        while (i < emo_parts.Length)
         {
-            emo_parts[a].SetActive(false);
-            int num = a + 1;
-            a = num;
+            emo_parts[i].SetActive(false);
+            i++;
         }
         if (face != null)
         {

@@ -32,7 +32,6 @@ public class Manager05 : GameManager
 		this.ScreenActive(true);
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Intro", 0);
-		yield break;
 	}
 
 	protected override void StageUpdate()
@@ -465,7 +464,6 @@ public class Manager05 : GameManager
 			this.st05_input_btns[j].GetComponent<Collider>().enabled = true;
 		}
 		this.st05_input.TenkeyInput(num);
-		yield break;
 	}
 
 	private IEnumerator FaildEvent01()
@@ -482,7 +480,6 @@ public class Manager05 : GameManager
 		}
 		this.st05_input.TenkeyReset();
 		this.TextShow("Common_01", 4);
-		yield break;
 	}
 
 	public void St05_Case_Open(bool open, bool sound = true)
@@ -516,7 +513,6 @@ public class Manager05 : GameManager
 		this.EventMode(false);
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Event_01", 0);
-		yield break;
 	}
 
 	private IEnumerator RemoveBolt(int num)
@@ -536,7 +532,6 @@ public class Manager05 : GameManager
 			this.TextShow("Stage", 4);
 			this.up_screen.sc04_panel_open[1].GetComponent<Collider>().enabled = true;
 		}
-		yield break;
 	}
 
 	private IEnumerator LightOn()
@@ -554,7 +549,6 @@ public class Manager05 : GameManager
 		this.EventMode(false);
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Stage", 6);
-		yield break;
 	}
 
 	private IEnumerator RemovePlatformSnow()
@@ -573,7 +567,6 @@ public class Manager05 : GameManager
 		this.st05_handle.GetComponent<Collider>().enabled = true;
 		this.EventMode(false);
 		this.TextShow("Stage", 10);
-		yield break;
 	}
 
 	private IEnumerator IceWater()
@@ -586,7 +579,6 @@ public class Manager05 : GameManager
 		this.sc04_ice[0].SetActive(true);
 		this.EventMode(false);
 		this.TextShow("Stage", 16);
-		yield break;
 	}
 
 	private IEnumerator RemoveRailroadSnow(int num)
@@ -627,7 +619,6 @@ public class Manager05 : GameManager
 		{
 			this.EventMode(false);
 		}
-		yield break;
 	}
 
 	private void SetZipper()
@@ -656,7 +647,6 @@ public class Manager05 : GameManager
 		// entered.
 		this.st05_case_open[1].GetComponent<Collider>().enabled = true;
 		this.st05_case_open[1].GetComponent<SpriteController>().ChangeNum(1);
-		yield break;
 	}
 
 	private IEnumerator ClearEvent()
@@ -679,7 +669,6 @@ public class Manager05 : GameManager
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Clear", 0);
 		this.TextCharaFace("talk_01", SelectCharacter.Neko01);
-		yield break;
 	}
 
 	private IEnumerator ClearEvent2()
@@ -691,7 +680,6 @@ public class Manager05 : GameManager
 		this.EventMode(false);
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Clear", 10);
-		yield break;
 	}
 
 	private UI_Fade top_fade;

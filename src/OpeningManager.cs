@@ -48,7 +48,7 @@ public class OpeningManager : GameManager
         up_screen.InitUpscreen();
 
         //ロケーション移動
-        LocationMove(string.Empty + start_location);
+        LocationMove(start_location.ToString());
 
         yield return new WaitForSeconds(1.0f);
 
@@ -179,7 +179,6 @@ public class OpeningManager : GameManager
         yield return StartCoroutine(bottom_fade.FadeIn(0.01f));
         UpscreenShow("TextUp", "upscreen");
         TextShow("Opening", 0);
-        yield break;
     }
 
     #endregion

@@ -8,7 +8,7 @@ public class SceneData : ScriptableObject
     [SerializeField] public string folderpath;
 
     [SerializeField]
-    private List<SceneData.SceneInfo> sceneinfos = new List<SceneData.SceneInfo>();
+    private List<SceneInfo> sceneinfos = new List<SceneInfo>();
 
     /// <summary>
     /// SceneInfoリストを返す

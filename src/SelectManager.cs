@@ -11,10 +11,6 @@ public class SelectManager : GameManager
 
     public GameObject[] btn_clear;
 
-    public SelectManager() : base()
-    {
-    }
-
     /// <summary>
     /// The stage name comes from the button name: "BtnStage03" loads "Stage03", but "BtnStage09"
     /// loads "Stage09s". Taps are ignored while btn.system_limiter is set.
@@ -25,27 +21,23 @@ public class SelectManager : GameManager
         {
             AudioController.StopMusic(2f);
             AudioController.Play("btn_start");
-            string name = string.Empty;
-            name = obj.name.Replace("BtnStage", string.Empty);
-            if (name != "09")
+            string stage_no = obj.name.Replace("BtnStage", string.Empty);
+            if (stage_no != "09")
             {
-                base.StartCoroutine(SceneMove("Stage" + name, ui.top_fade.FadeIn(2f, 0f)));
+                base.StartCoroutine(SceneMove("Stage" + stage_no, ui.top_fade.FadeIn(2f, 0f)));
             }
             else
             {
                 base.StartCoroutine(SceneMove("Stage09s", ui.top_fade.FadeIn(2f, 0f)));
             }
-            Collider2D component = btn_home.GetComponent<Collider2D>();
-            component.enabled = false;
-            int num = 0;
+            btn_home.GetComponent<Collider2D>().enabled = false;
+            int i = 0;
             // Only the first seven stage buttons lose their colliders, so btn_stages must hold at
             // least seven entries.
-            while (num < 7)
+            while (i < 7)
             {
-                Collider2D collider = btn_stages[num].GetComponent<Collider2D>();
-                collider.enabled = false;
-                int num1 = num + 1;
-                num = num1;
+                btn_stages[i].GetComponent<Collider2D>().enabled = false;
+                i++;
             }
         }
     }
@@ -76,10 +68,10 @@ public class SelectManager : GameManager
 
     private void RandomSelectInst()
     {
-        int num1 = PlayerPrefs.GetInt("stselect_showrate", 100);
+        int show_rate = PlayerPrefs.GetInt("stselect_showrate", 100);
         // Range(1, 100) returns 1 to 99. A rate of 100 always shows the ad when there is no
         // purchase, 50 shows it 49 times in 99, and 1 or lower never shows it.
-        if (PlayerPrefs.GetString("Purchase", "Faild") != "Success" && UnityEngine.Random.Range(1, 100) < num1)
+        if (PlayerPrefs.GetString("Purchase", "Faild") != "Success" && UnityEngine.Random.Range(1, 100) < show_rate)
         {
             AdExtension.Singleton<AdInterstitial>.Instance.StageSelectAdShow();
         }
