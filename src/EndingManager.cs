@@ -44,9 +44,9 @@ public class EndingManager : GameManager
 
     private IEnumerator EndingShow()
     {
-        yield return base.StartCoroutine(bottom_fade.FadeIn(0.01f, 0f));
-        base.UpscreenShow("TextUp", "upscreen");
-        base.TextShow("Ending", 0);
+        yield return StartCoroutine(bottom_fade.FadeIn(0.01f, 0f));
+        UpscreenShow("TextUp", "upscreen");
+        TextShow("Ending", 0);
         AudioController.PlayMusic("ending_select");
     }
 
@@ -79,7 +79,7 @@ public class EndingManager : GameManager
     {
         // Saved as the string "true", not as an int or bool.
         PlayerPrefs.SetString("CheckEnding", "true");
-        base.EventMode(true);
+        EventMode(true);
         result_obj.SetActive(true);
         // The review, share and home controls appear 4 seconds after the results panel.
         yield return new WaitForSeconds(4f);
@@ -90,7 +90,7 @@ public class EndingManager : GameManager
 
     private IEnumerator SelectEnding()
     {
-        base.EventMode(true);
+        EventMode(true);
         // The overlay appears after 0.5 seconds and its buttons 2 seconds later, 2.5 seconds in
         // total.
         yield return new WaitForSeconds(0.5f);
@@ -116,7 +116,7 @@ public class EndingManager : GameManager
         ui.InitUI();
         yield return new WaitForSeconds(1f);
         AudioController.PlayMusic("ed4");
-        yield return base.StartCoroutine(ui.top_fade.FadeOut(2f, 1f));
+        yield return StartCoroutine(ui.top_fade.FadeOut(2f, 1f));
         yield return new WaitForSeconds(1f);
         ads_limiter = true;
         result_obj.SetActive(true);

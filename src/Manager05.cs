@@ -18,16 +18,16 @@ public class Manager05 : GameManager
 	protected override IEnumerator Start()
 	{
 		// The base Start must finish before the stage sets up its sound and fades.
-		yield return base.StartCoroutine(base.Start());
+		yield return StartCoroutine(base.Start());
 		AudioController.SetCategoryVolume("BGS", 0.5f);
 		this.StartBGM(5);
-		yield return base.StartCoroutine(this.ui.top_fade.FadeOut(2f, 1f));
+		yield return StartCoroutine(this.ui.top_fade.FadeOut(2f, 1f));
 		this.ui.tool.top.obj.SetActive(true);
 		this.ui.tool.bottom.obj.SetActive(true);
 		// The top bar fades without being awaited and the bottom one is awaited. Both take 1 s, so
 		// the banner and screen turn on once both are done.
-		base.StartCoroutine(this.top_fade.FadeIn(1f, 0f));
-		yield return base.StartCoroutine(this.bottom_fade.FadeIn(1f, 0f));
+		StartCoroutine(this.top_fade.FadeIn(1f, 0f));
+		yield return StartCoroutine(this.bottom_fade.FadeIn(1f, 0f));
 		this.AdsBanner(true);
 		this.ScreenActive(true);
 		this.UpscreenShow("TextUp", "upscreen");
@@ -96,7 +96,7 @@ public class Manager05 : GameManager
 				this.UseSpanner(1);
 				break;
 			case "St05_Switch":
-				base.StartCoroutine(this.LightOn());
+				StartCoroutine(this.LightOn());
 				break;
 			case "St05_Shovel":
 				this.GetShovel();
@@ -114,7 +114,7 @@ public class Manager05 : GameManager
 				// IceWater activates sc04_ice[0], so it runs only once.
 				if (!this.sc04_ice[0].activeSelf)
 				{
-					base.StartCoroutine(this.IceWater());
+					StartCoroutine(this.IceWater());
 				}
 				break;
 			case "St05_Leaf":
@@ -192,12 +192,12 @@ public class Manager05 : GameManager
 			// to 3 and starts StageClear. While intro_flg is still 0, the first tap only sets it
 			// and leaves clear_flg where it is.
 			this.clear_flg = 2;
-			base.StartCoroutine(this.ClearEvent2());
+			StartCoroutine(this.ClearEvent2());
 		}
 		else if (this.clear_flg == 2)
 		{
 			this.clear_flg = 3;
-			base.StartCoroutine(this.StageClear());
+			StartCoroutine(this.StageClear());
 		}
 		// This runs whatever branch was taken above. An open case is closed without the sound.
 		if (this.st05_case_open[0].activeSelf)
@@ -295,7 +295,7 @@ public class Manager05 : GameManager
 		if (this.item.item_state.Contains("item_matches_01"))
 		{
 			this.ItemUse("item_matches_01");
-			base.StartCoroutine(this.CatMove());
+			StartCoroutine(this.CatMove());
 		}
 		else
 		{
@@ -307,7 +307,7 @@ public class Manager05 : GameManager
 	{
 		if (this.item.item_state.Contains("item_spanner_01"))
 		{
-			base.StartCoroutine(this.RemoveBolt(num));
+			StartCoroutine(this.RemoveBolt(num));
 		}
 		else
 		{
@@ -319,7 +319,7 @@ public class Manager05 : GameManager
 	{
 		if (this.item.item_state.Contains("item_shovel_01"))
 		{
-			base.StartCoroutine(this.RemovePlatformSnow());
+			StartCoroutine(this.RemovePlatformSnow());
 		}
 		else
 		{
@@ -351,7 +351,7 @@ public class Manager05 : GameManager
 		if (this.item.item_state.Contains("item_shovel_01"))
 		{
 			this.TextClose();
-			base.StartCoroutine(this.RemoveRailroadSnow(num));
+			StartCoroutine(this.RemoveRailroadSnow(num));
 		}
 		else
 		{
@@ -401,7 +401,7 @@ public class Manager05 : GameManager
 		else if (this.item.item_state.Contains("item_usemono_03"))
 		{
 			this.ItemUse("item_usemono_03");
-			base.StartCoroutine(this.ClearEvent());
+			StartCoroutine(this.ClearEvent());
 		}
 		else
 		{
@@ -419,7 +419,7 @@ public class Manager05 : GameManager
 		if (this.item.item_state.Contains("item_usemono_03"))
 		{
 			this.ItemUse("item_usemono_03");
-			base.StartCoroutine(this.ClearEvent());
+			StartCoroutine(this.ClearEvent());
 		}
 		else
 		{
@@ -441,12 +441,12 @@ public class Manager05 : GameManager
 
 	public void InputClear01()
 	{
-		base.StartCoroutine(this.OpenLockCase());
+		StartCoroutine(this.OpenLockCase());
 	}
 
 	public void InputFaild01()
 	{
-		base.StartCoroutine(this.FaildEvent01());
+		StartCoroutine(this.FaildEvent01());
 	}
 
 	private IEnumerator InputEvent01(int num)
@@ -659,12 +659,12 @@ public class Manager05 : GameManager
 		this.ScreenActive(false);
 		// The top fade runs alongside the bottom one, and only the bottom fade is awaited. Both
 		// take 2 s, so they end together.
-		base.StartCoroutine(this.top_fade.FadeOut(2f, 1f));
+		StartCoroutine(this.top_fade.FadeOut(2f, 1f));
 		AudioController.StopMusic(2f);
 		AudioController.Stop("ambient_01", 2f);
-		yield return base.StartCoroutine(this.bottom_fade.FadeOut(2f, 1f));
+		yield return StartCoroutine(this.bottom_fade.FadeOut(2f, 1f));
 		// A near-instant 0.01 s fade runs straight after the 2 s fade out.
-		yield return base.StartCoroutine(this.bottom_fade.FadeIn(0.01f, 0f));
+		yield return StartCoroutine(this.bottom_fade.FadeIn(0.01f, 0f));
 		this.btn.bottom_limiter = false;
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Clear", 0);
@@ -676,7 +676,7 @@ public class Manager05 : GameManager
 		this.clear_flg = 2;
 		this.AdsBanner(false);
 		this.EventMode(true);
-		yield return base.StartCoroutine(this.ui.mid_fade.FadeIn(1.5f, 0f));
+		yield return StartCoroutine(this.ui.mid_fade.FadeIn(1.5f, 0f));
 		this.EventMode(false);
 		this.UpscreenShow("TextUp", "upscreen");
 		this.TextShow("Clear", 10);

@@ -24,11 +24,11 @@ public class SelectManager : GameManager
             string stage_no = obj.name.Replace("BtnStage", string.Empty);
             if (stage_no != "09")
             {
-                base.StartCoroutine(SceneMove("Stage" + stage_no, ui.top_fade.FadeIn(2f, 0f)));
+                StartCoroutine(SceneMove("Stage" + stage_no, ui.top_fade.FadeIn(2f, 0f)));
             }
             else
             {
-                base.StartCoroutine(SceneMove("Stage09s", ui.top_fade.FadeIn(2f, 0f)));
+                StartCoroutine(SceneMove("Stage09s", ui.top_fade.FadeIn(2f, 0f)));
             }
             btn_home.GetComponent<Collider2D>().enabled = false;
             int i = 0;
@@ -81,6 +81,6 @@ public class SelectManager : GameManager
     {
         RandomSelectInst();
         yield return null;
-        yield return base.StartCoroutine(ui.top_fade.FadeOut(2f, 1f));
+        yield return StartCoroutine(ui.top_fade.FadeOut(2f, 1f));
     }
 }
