@@ -17,7 +17,7 @@ namespace MyFader
         public static bool IsFadeLock { get; set; }
         [SerializeField, Range(0, 1)]
         float trans_slider;
-        [SerializeField, MyRange(0, 10f)]
+        [SerializeField, Range(0, 10f)]
         float trans_interval = 1f;
         [SerializeField]
         GameObject body;
