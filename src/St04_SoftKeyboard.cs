@@ -36,7 +36,7 @@ public class St04_SoftKeyboard : MonoBehaviour
 			input_label.text = string.Empty;
 
 		}
-        input_label.text = string.Empty + input_label.text + ptext;
+        input_label.text = input_label.text + ptext;
 
     }
 
